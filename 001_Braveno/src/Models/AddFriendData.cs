@@ -5,6 +5,7 @@ namespace Braveno.Models
     public class AddFriendData
     {
         public string UserName { get; set; }
+        public string Nickname { get; set; }
         public int Id { get; set; }
         public DateTime CreatedDate { get; set; }
         public object CreatedBy { get; set; }

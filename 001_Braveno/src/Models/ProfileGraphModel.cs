@@ -20,5 +20,7 @@ namespace Braveno.Models
         public double TopLeft { get; set; }
         public double BottomLeft { get; set; }
         public CornerRadius FrameCornerRadius { get; set; }
+        public Color FrameGradientFirstColor { get; set; }
+        public Color FrameGradientSecondColor { get; set; }
     }
 }

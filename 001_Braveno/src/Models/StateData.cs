@@ -36,6 +36,8 @@ namespace Braveno.Models
         }
         #endregion
 
+        private Color selectedStateTextColor;
+        private Color selectedGenderTextColor;
         private bool isSeparatorLineVisible;
         private ImageSource radioImage;
 

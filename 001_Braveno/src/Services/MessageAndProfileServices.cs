@@ -7,15 +7,11 @@ using System.Net.Http;
 using Braveno.APIServices.APIServiceGenric;
 using Braveno.APIServices.APIModel.ResponseModel;
 using Newtonsoft.Json;
-using Braveno.Model.PromptModel;
 using Braveno.Helper;
 using Braveno.AppLog;
 using Braveno.Utility;
 using Braveno.APIServices.APIModel.RequestModel;
-using Braveno.APIServices.APIModel.ResponseModel.ThrusdayPromptApi;
 using Braveno.Interfaces;
-using Braveno.Model;
-using Braveno.APIServices.APIModel.ResponseModel.GetOnTvApi;
 
 namespace Braveno.Services
 {

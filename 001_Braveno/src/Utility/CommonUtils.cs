@@ -4,14 +4,11 @@ using System.Collections.ObjectModel;
 using Braveno.APIServices.APIModel;
 using Braveno.APIServices.APIModel.RequestModel;
 using Braveno.APIServices.APIServiceGenric;
-using Braveno.APIServices.SignalRConfiguration;
 using Braveno.AppLog;
+using Braveno.Helper;
 using Braveno.Models;
 using Braveno.Views;
-using Microsoft.AppCenter.Analytics;
-using Microsoft.AppCenter.Crashes;
 using Newtonsoft.Json;
-using SkiaSharp.Views.Forms;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 using Xamarin.Forms.Internals;
@@ -21,6 +18,8 @@ namespace Braveno.Utility
     public static partial class CommonUtils
     {
         public static string FCMToken { get; set; }
+        public static Color SelectedTabbedColor { get; set; }
+        public static Color UnSelectedTabbedColor { get; set; }
         public static string iOSState { get; set; }
         public static string PromptAndRoomId { get; set; }
         public static bool IsRemoveReaction = false;
@@ -666,7 +665,7 @@ namespace Braveno.Utility
         /// </summary>
         /// <param name="key">To key to get value</param>
         /// <returns>Returns vlue releted to key.</returns>
-        public static string GetPrefrences(string key, string value)
+        public static string GetPrefrences(string key, string value = null)
         {
             try
             {

@@ -2,7 +2,7 @@ using Braveno.APIServices.APIModel.ResponseModel;
 using Braveno.AppLog;
 using Braveno.Helper;
 using Braveno.Models;
-using Braveno.Services.MessageAndProfileServices;
+using static Braveno.Services.MessageAndProfileServices;
 using Braveno.Utility;
 using Braveno.Views;
 using System;
@@ -47,6 +47,7 @@ namespace Braveno.ViewModel
             }
         }
 
+        Color searchBorderColor;
         public Color SearchBorderColor
         {
             get

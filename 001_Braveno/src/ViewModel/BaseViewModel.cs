@@ -1,7 +1,7 @@
 using Braveno.APIServices.APIModel.ResponseModel;
 using Braveno.AppLog;
 using Braveno.Helper;
-using Braveno.Services.MessageAndProfileServices;
+using static Braveno.Services.MessageAndProfileServices;
 using Braveno.Services.ServicesChat;
 using Braveno.Utility;
 using Braveno.Views;
@@ -19,6 +19,24 @@ namespace Braveno.ViewModel
         {
 
         }
+
+        protected Color buttonFirstGradient;
+        protected Color buttonSecondGradient;
+        protected Color gradientFirstColor;
+        protected Color gradientSecondColor;
+        protected Color gradientLocationFirstColor;
+        protected Color gradientLocationSecondColor;
+        protected Color phoneNumberBorderColor;
+        protected Color emailBorderColor;
+        protected Color oTPBttonFirstGradient;
+        protected Color oTPBttonSecondGradient;
+        protected Color signInButtonColor;
+        protected Color otpSubmitButtonColor;
+        protected Color countryEntryColor;
+        protected Color myShowTextColor;
+        protected Color messageTextColor;
+        protected Color dataTextColor;
+        protected Color profileTextColor;
 
         bool isBusy;
         public bool IsBusy

@@ -1,16 +1,10 @@
 using System;
 using System.Linq;
-using Braveno.Enums;
 using Braveno.Helper;
 using Braveno.Models;
 using Braveno.Services;
-using Braveno.Services.ChatClient;
 using Braveno.Services.ServicesChat;
-using Braveno.Services.ServicesChat.PCL;
-using Braveno.Services.WCF;
 using Braveno.Utility;
-using Braveno.View;
-using Braveno.View.Popups;
 using Microsoft.AspNetCore.SignalR.Client;
 using Xamarin.Forms;
 using System.Collections.ObjectModel;

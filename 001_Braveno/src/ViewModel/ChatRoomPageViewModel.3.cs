@@ -11,17 +11,14 @@ using Braveno.APIServices.APIModel.RequestModel;
 using Braveno.APIServices.APIModel.ResponseModel;
 using Braveno.Helper;
 using Braveno.Models;
-using Braveno.Services.MessageAndProfileServices;
+using static Braveno.Services.MessageAndProfileServices;
 using Braveno.Utility;
 using Xamarin.Essentials;
 using Braveno.Services.ServicesChat;
-using Braveno.APIServices.ChatAPIService;
 using Braveno.AppLog;
 using Braveno.Views.ChatSection;
 using Xamarin.CommunityToolkit.UI.Views;
-using Braveno.Views.Popup;
 using Microsoft.AppCenter.Analytics;
-using Braveno.Views.InitialPages;
 #endregion
 
 namespace Braveno.ViewModel
@@ -508,6 +505,7 @@ namespace Braveno.ViewModel
                 // The friend list is loaded before the invite panel is shown. If loading throws,
                 // the panel stays hidden.
                 GetFriendList();
+                IsExitMenuVisible = false;
                 IsInviteFriendListVisible = true;
             }
             catch (Exception e)

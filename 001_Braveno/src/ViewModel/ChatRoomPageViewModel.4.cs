@@ -4,10 +4,7 @@ using Newtonsoft.Json;
 using Braveno.AppLog;
 using Braveno.Models;
 using Braveno.Utility;
-using Braveno.WebApi;
-using Braveno.DBServices;
 using Braveno.Helper;
-using Braveno.View.ChatModule;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 

@@ -4,17 +4,14 @@ using System.Linq;
 using System.Threading.Tasks;
 using System.Collections.ObjectModel;
 using Braveno.Utility;
-using Braveno.Services.SharedServices;
-using Braveno.Database;
+using static Braveno.Services.SharedServices;
 using Braveno.AppLog;
-using Braveno.AppStore;
 using Xamarin.Essentials;
 using Braveno.Helper;
 using Microsoft.AspNetCore.SignalR.Client;
 using Braveno.Services.ServicesChat;
 using Braveno.APIServices.APIModel.ResponseModel;
 using System.Runtime.CompilerServices;
-using Braveno.Services.SharedServices.AWS;
 using Newtonsoft.Json;
 
 namespace Braveno.ViewModel

@@ -1,9 +1,22 @@
+using Braveno.APIServices.APIModel.RequestModel;
+using Braveno.AppLog;
+using Braveno.Helper;
+using Braveno.Interfaces;
 using Braveno.Models;
 using Braveno.Services.AmplitudeServices;
+using Braveno.Services.ServicesChat;
+using Braveno.Utility;
+using Braveno.Views;
+using Braveno.Views.ChatSection;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
+using System.Linq;
+using System.Threading.Tasks;
+using Xamarin.Essentials;
 using Xamarin.Forms;
+using static Braveno.Services.MessageAndProfileServices;
+using static Braveno.Services.SharedServices;
 
 namespace Braveno.ViewModel
 {
@@ -23,12 +36,6 @@ namespace Braveno.ViewModel
         /// flag can be read from code but cannot be bound.
         /// </summary>
         public bool isCommanWork;
-        /// <summary>
-        /// Every OnPropertyChanged() call here passes no argument. This relies on the base class
-        /// taking the caller member name, so renaming a property also renames the change event the
-        /// bindings listen for.
-        /// </summary>
-        public ImageSource SendButtonImage { get { return sendButtonImage; } set { sendButtonImage = value; OnPropertyChanged(); } }
         ImageSource sendButtonImage;
         /// <summary>
         /// Public field rather than an event, so assigning replaces any previous handler, and it
@@ -36,54 +43,11 @@ namespace Braveno.ViewModel
         /// </summary>
         public Action RefreshScrollDown;
         #region Fields
-        public string UserName { get { return userName; } set { userName = value; OnPropertyChanged(); } }
 
         string userName;
-        /// <summary>
-        /// PosterUrl is the one text property here whose setter does not call OnPropertyChanged. A
-        /// binding reads it only once, when the binding context is set, and later assignments will
-        /// not refresh the screen.
-        /// </summary>
-        public string PosterUrl { get { return posterUrl; } set { posterUrl = value; } }
         string posterUrl;
-        public string ShowName
-        {
-            get
-            {
-                return showName;
-            }
-            set
-            {
-                showName = value;
-                OnPropertyChanged();
-            }
-        }
         string showName;
-        public string EpisodeName
-        {
-            get
-            {
-                return episodeName;
-            }
-            set
-            {
-                episodeName = value;
-                OnPropertyChanged();
-            }
-        }
         string episodeName;
-        public string InitailNameFame
-        {
-            get
-            {
-                return initailNameFame;
-            }
-            set
-            {
-                initailNameFame = value;
-                OnPropertyChanged();
-            }
-        }
         string initailNameFame;
 
         /// <summary>
@@ -104,79 +68,11 @@ namespace Braveno.ViewModel
         }
         string episodeNumber;
 
-        public string SeasonNumber
-        {
-            get
-            {
-                return seasonNumber;
-            }
-            set
-            {
-                seasonNumber = value;
-                OnPropertyChanged();
-            }
-        }
         string seasonNumber;
 
-        public bool IsSearchLabelVisible
-        {
-            get
-            {
-                return isSearchLabelVisible;
-            }
-
-            set
-            {
-
-                isSearchLabelVisible = value;
-                OnPropertyChanged();
-            }
-        }
         bool isSearchLabelVisible;
-        public bool IsInviteFriendListVisible
-        {
-            get
-            {
-                return isInviteFriendListVisible;
-            }
-
-            set
-            {
-
-                isInviteFriendListVisible = value;
-                OnPropertyChanged();
-            }
-        }
         bool isInviteFriendListVisible;
-        public bool IsInvitationSentVisible
-        {
-            get
-            {
-                return isInvitationSentVisible;
-            }
-
-            set
-            {
-
-                isInvitationSentVisible = value;
-                OnPropertyChanged();
-            }
-        }
         bool isInvitationSentVisible;
-        public bool IsReportMessageFrameVisible
-        {
-            get
-            {
-                return isReportMessageFrameVisible;
-            }
-
-            set
-            {
-
-                isReportMessageFrameVisible = value;
-                OnPropertyChanged();
-            }
-        }
         bool isReportMessageFrameVisible;
         /// <summary>
         /// The getter and setter use the receiverReportChatFrameVisible field. The field name and
@@ -218,260 +114,33 @@ namespace Braveno.ViewModel
         }
         bool senderReportChatFrameVisible;
 
-        public bool IsReportChatFrameVisible
-        {
-            get
-            {
-                return isReportChatFrameVisible;
-            }
-
-            set
-            {
-
-                isReportChatFrameVisible = value;
-                OnPropertyChanged();
-            }
-        }
         bool isReportChatFrameVisible;
 
 
 
-        public bool StatusLabelVisible
-        {
-            get
-            {
-                return statusLabelVisible;
-            }
-
-            set
-            {
-
-                statusLabelVisible = value;
-                OnPropertyChanged();
-            }
-        }
         bool statusLabelVisible;
 
 
-        public bool CheckboxImageVisible
-        {
-            get
-            {
-                return checkboxImageVisible;
-            }
-
-            set
-            {
-
-                checkboxImageVisible = value;
-                OnPropertyChanged();
-            }
-        }
         bool checkboxImageVisible;
 
-        /// <summary>
-        /// Every notice flag defaults to false, so spoiler, full-room and time-expired notices stay
-        /// hidden until the code explicitly sets them.
-        /// </summary>
-        public bool IsSpoilerWarningVisible
-        {
-            get
-            {
-                return isSpoilerWarningVisible;
-            }
-
-            set
-            {
-                isSpoilerWarningVisible = value;
-                OnPropertyChanged();
-            }
-        }
         bool isSpoilerWarningVisible;
 
-        public bool IsChatFullVisible
-        {
-            get
-            {
-                return isChatFullVisible;
-            }
-
-            set
-            {
-
-                isChatFullVisible = value;
-                OnPropertyChanged();
-            }
-        }
         bool isChatFullVisible;
 
-        public bool IsTimeExpiredVisible
-        {
-            get
-            {
-                return isTimeExpiredVisible;
-            }
-
-            set
-            {
-
-                isTimeExpiredVisible = value;
-                OnPropertyChanged();
-            }
-        }
         bool isTimeExpiredVisible;
 
-        /// <summary>
-        /// IsFriendButtonVisivble and IsFriendButtonInVisivble are two independent flags. Nothing
-        /// here keeps them opposite, so whoever sets one must set the other.
-        /// </summary>
-        public bool IsFriendButtonVisivble
-        {
-            get
-            {
-                return isFriendButtonVisivble;
-            }
-
-            set
-            {
-                isFriendButtonVisivble = value;
-                OnPropertyChanged();
-            }
-        }
         bool isFriendButtonVisivble;
 
-        /// <summary>
-        /// Enabled state is separate from visibility. A visible button can still be disabled
-        /// through this flag.
-        /// </summary>
-        public bool IsFriendButttonEnable
-        {
-            get
-            {
-                return isFriendButttonEnable;
-            }
-
-            set
-            {
-                isFriendButttonEnable = value;
-                OnPropertyChanged();
-            }
-        }
         bool isFriendButttonEnable;
 
-        public bool IsFriendButtonInVisivble
-        {
-            get
-            {
-                return isFriendButtonInVisivble;
-            }
-
-            set
-            {
-                isFriendButtonInVisivble = value;
-                OnPropertyChanged();
-            }
-        }
         bool isFriendButtonInVisivble;
-        /// <summary>
-        /// Numeric font size bound by the view. The default is 0 until something sets it, and a
-        /// zero font size may render text invisibly.
-        /// </summary>
-        public double SearchTextSize
-        {
-            get
-            {
-                return searchTextSize;
-            }
-
-            set
-            {
-                searchTextSize = value;
-                OnPropertyChanged();
-            }
-        }
         double searchTextSize;
-        public string SearchEntryText
-        {
-            get
-            {
-                return searchEntryText;
-            }
-
-            set
-            {
-                searchEntryText = value;
-                OnPropertyChanged();
-            }
-        }
         string searchEntryText;
-        public bool IsCloseVisible { get { return isCloseVisible; } set { isCloseVisible = value; OnPropertyChanged(); } }
         bool isCloseVisible;
-        /// <summary>
-        /// Replacing the whole collection raises PropertyChanged, so the list view rebinds. Adding
-        /// or removing items in place raises CollectionChanged only, and setting it to null empties
-        /// the bound list.
-        /// </summary>
-        public ObservableCollection<FriendListModel> FriendLists
-        {
-            get
-            {
-                return friendLists;
-            }
-            set
-            {
-                friendLists = value;
-                OnPropertyChanged();
-            }
-        }
         ObservableCollection<FriendListModel> friendLists;
-        /// <summary>
-        /// Plain List with no collection notifications. A view bound to it updates only when a new
-        /// list is assigned, not when items are added.
-        /// </summary>
-        public List<FriendListModel> FriendListsTemp
-        {
-            get
-            {
-                return friendListsTemp;
-            }
-            set
-            {
-                friendListsTemp = value;
-                OnPropertyChanged();
-            }
-        }
         List<FriendListModel> friendListsTemp;
-        public string Message
-        {
-            get
-            {
-                return message;
-            }
-
-            set
-            {
-                message = value;
-                OnPropertyChanged();
-            }
-        }
         string message;
 
-        /// <summary>
-        /// DateTime is a value type, so an unset MessageTime reads as DateTime.MinValue, not null.
-        /// </summary>
-        public DateTime MessageTime
-        {
-            get
-            {
-                return messageTime;
-            }
-
-            set
-            {
-                messageTime = value;
-                OnPropertyChanged();
-            }
-        }
         DateTime messageTime;
 
         /// <summary>
@@ -493,135 +162,375 @@ namespace Braveno.ViewModel
         }
         ObservableCollection<MessageModel> messageList;
 
-        public bool IsSendbuttonEnable
-        {
-            get
-            {
-                return isSendbuttonEnable;
-            }
-            set
-            {
-                isSendbuttonEnable = value;
-                OnPropertyChanged();
-            }
-        }
         bool isSendbuttonEnable;
 
-        /// <summary>
-        /// The property and its element type are both named SearchData. Inside this class the bare
-        /// name refers to the property, so use the qualified type name where the type is meant.
-        /// </summary>
-        public ObservableCollection<SearchData> SearchData
-        {
-            get
-            {
-                return searchData;
-            }
-            set
-            {
-                searchData = value;
-                OnPropertyChanged();
-            }
-        }
         ObservableCollection<SearchData> searchData;
-        public bool IsExitMenuVisible
-        {
-            get
-            {
-                return isExitMenuVisible;
-            }
-
-            set
-            {
-                isExitMenuVisible = value;
-                OnPropertyChanged();
-            }
-        }
         bool isExitMenuVisible;
-        public bool IsLeaveChatVisible
-        {
-            get
-            {
-                return isLeaveChatVisible;
-            }
-
-            set
-            {
-                isLeaveChatVisible = value;
-                OnPropertyChanged();
-            }
-        }
         bool isLeaveChatVisible;
-        public string PromptText
-        {
-            get { return promptText; }
-            set
-            {
-                promptText = value;
-                OnPropertyChanged();
-            }
-        }
         string promptText;
-        public string PromptEpisodeName
-        {
-            get { return promptEpisodeName; }
-            set
-            {
-                promptEpisodeName = value;
-                OnPropertyChanged();
-            }
-        }
         string promptEpisodeName;
-        /// <summary>
-        /// Same default-of-zero rule as SearchTextSize applies to the prompt text.
-        /// </summary>
-        public double PromptTextSize
-        {
-            get { return promptTextSize; }
-            set { promptTextSize = value; OnPropertyChanged(); }
-        }
         double promptTextSize;
-        public ImageSource PromptImage
-        {
-            get { return promptImage; }
-            set
-            {
-                promptImage = value;
-                OnPropertyChanged();
-            }
-        }
         ImageSource promptImage;
 
 
-        /// <summary>
-        /// Reactions use the same whole-collection replacement rule as the other lists.
-        /// </summary>
-        public ObservableCollection<ImageReactionModel> ImageReactionList
-        {
-            get
-            {
-                return imageReactionList;
-            }
-
-            set
-            {
-                imageReactionList = value;
-                OnPropertyChanged();
-
-            }
-        }
         ObservableCollection<ImageReactionModel> imageReactionList;
 
-        public string ReportMessage { get { return reportMessage; } set { reportMessage = value; OnPropertyChanged(); } }
         string reportMessage;
-        /// <summary>
-        /// Bound image source, while BackGroundImagePicker holds a string without notification.
-        /// Changing only the string does not update what is displayed.
-        /// </summary>
-        public ImageSource BackGroundImage { get { return backGroundImage; } set { backGroundImage = value; OnPropertyChanged(); } }
         ImageSource backGroundImage;
+        Color searchBorderColor;
+        Color editorBorderColor;
+        MessageModel selectedMessage;
 
         #endregion
 
+            enum LastMessageReactionsByUser
+        {
+            None = 0,
+            Like = 1,
+            ThumbDown = 2,
+            Heart = 3,
+            QuestionMark = 4,
+            CryingFace = 5
+        }
+
+        #region Methods
+        async Task MessageSent()
+        {
+            try
+            {
+                if (string.IsNullOrWhiteSpace(Message))
+                {
+                    return;
+                }
+                string text = Message.Trim();
+                MessageModel newMessage = new MessageModel
+                {
+                    User = CommonUtils.UserDetails.UserName,
+                    UserId = CommonUtils.UserDetails.UserId,
+                    Message = text,
+                    MessageDate = DateTime.UtcNow,
+                    MessageTime = DateTime.UtcNow.ToLocalTime().ToString(AppResource.TText),
+                    InitialLetter = CommonUtils.UserDetails.UserName.FirstOrDefault(),
+                    IsOtherUserMessage = false,
+                    IsSystemMessage = false
+                };
+                var lastMessage = MessagesList.LastOrDefault();
+                if (lastMessage != null && !string.IsNullOrEmpty(lastMessage.User) && lastMessage.User.Equals(newMessage.User))
+                {
+                    GetOwnMessageData(lastMessage);
+                    newMessage.IsOwnMessageOld = false;
+                    newMessage.IsOwnMessageSecondOld = false;
+                    newMessage.IsOwnMessageSecondOldNew = true;
+                    newMessage.IsOwnMessageNewTime = true;
+                    newMessage.IsOwnMessageNew = true;
+                    newMessage.IsOwnMessage = false;
+                }
+                else
+                {
+                    newMessage.IsOwnMessageNewTime = false;
+                    newMessage.IsOwnMessageTime = true;
+                    newMessage.IsOwnMessageNew = false;
+                    newMessage.IsOwnMessage = true;
+                    newMessage.IsOwnMessageOld = true;
+                    newMessage.IsOwnMessageOldNew = false;
+                    newMessage.IsOwnMessageSecondOld = false;
+                    newMessage.IsOwnMessageSecondOldNew = true;
+                }
+                Message = string.Empty;
+                await MainThread.InvokeOnMainThreadAsync(() => MessagesList.Add(newMessage)).ConfigureAwait(false);
+                await ServiceChat.Instance.SendMessageToGroup(CommonUtils.RoomId.ToString(), CommonUtils.UserDetails.UserId.ToString(), text,
+                    CommonUtils.UserDetails.UserName, DateTime.UtcNow, false).ConfigureAwait(false);
+                MessagingCenter.Send(this, AppResource.ScrollToMessageText);
+            }
+            catch (Exception ex)
+            {
+                LogManager.Savelog("MessageSent", ex);
+            }
+        }
+
+        public async void UpdateReadMessageMethod()
+        {
+            try
+            {
+                CommonUtils.IsUserOnChatScreen = false;
+                await MessageAndProfileServiceUtil.UpdateReadMessage(CommonUtils.RoomId, CommonUtils.UserDetails.UserId).ConfigureAwait(false);
+                await MainThread.InvokeOnMainThreadAsync(async () =>
+                {
+                    if (Application.Current.MainPage.Navigation.NavigationStack.Count > 1)
+                    {
+                        await Application.Current.MainPage.Navigation.PopAsync();
+                    }
+                    else
+                    {
+                        CommonUtils.IsNotificationClick = false;
+                        Preferences.Set(AppResource.FromPageText, 2);
+                        Application.Current.MainPage = new NavigationPage(new ChatSummeryPage());
+                    }
+                }).ConfigureAwait(false);
+            }
+            catch (Exception ex)
+            {
+                LogManager.Savelog("UpdateReadMessageMethod", ex);
+            }
+        }
+
+        void BackCommandClicked()
+        {
+            UpdateReadMessageMethod();
+        }
+
+        void ShowMenuCommandClicked()
+        {
+            IsExitMenuVisible = true;
+        }
+
+        void ChatExitMethod()
+        {
+            IsExitMenuVisible = false;
+            IsLeaveChatVisible = true;
+        }
+
+        void CloseLeaveChatPopUpClicked()
+        {
+            IsLeaveChatVisible = false;
+        }
+
+        async void LeaveChatClicked()
+        {
+            try
+            {
+                IsBusy = true;
+                IsLeaveChatVisible = false;
+                var exitRoom = await ServiceUtil.ExitRoom(CommonUtils.SwipedPromptDeatils.Id, CommonUtils.RoomId).ConfigureAwait(false);
+                if (exitRoom != null && exitRoom.StatusCode == 200)
+                {
+                    CommonUtils.IsUserOnChatScreen = false;
+                    await MainThread.InvokeOnMainThreadAsync(async () =>
+                    {
+                        await Application.Current.MainPage.Navigation.PushAsync(new LeavePostChatSummaryPage());
+                    }).ConfigureAwait(false);
+                }
+            }
+            catch (Exception ex)
+            {
+                LogManager.Savelog("LeaveChatClicked", ex);
+            }
+            finally
+            {
+                IsBusy = false;
+            }
+        }
+
+        async void ExploreMorePormptsClicked()
+        {
+            try
+            {
+                IsExitMenuVisible = false;
+                CommonUtils.SeasonNumber = CommonUtils.SwipedPromptDeatils.Season;
+                CommonUtils.EpisodeNumber = CommonUtils.SwipedPromptDeatils.Episode;
+                CommonUtils.EpisodeName = CommonUtils.SwipedPromptDeatils.EpisodeName;
+                await MainThread.InvokeOnMainThreadAsync(async () =>
+                {
+                    await Application.Current.MainPage.Navigation.PushAsync(new SeriesPromptPage());
+                }).ConfigureAwait(false);
+            }
+            catch (Exception ex)
+            {
+                LogManager.Savelog("ExploreMorePormptsClicked", ex);
+            }
+        }
+
+        void ClosePopupCommandClicked()
+        {
+            IsExitMenuVisible = false;
+            IsReportChatFrameVisible = false;
+            IsReportMessageFrameVisible = false;
+            SenderMessageReportFrameVisible = false;
+            ReceiverMessageReportFrameVisible = false;
+        }
+
+        void CrossButtonCommandClicked()
+        {
+            IsInviteFriendListVisible = false;
+            IsInvitationSentVisible = false;
+            IsExitMenuVisible = false;
+        }
+
+        void ReportSingleChatCommandClicked(object param)
+        {
+            try
+            {
+                selectedMessage = param as MessageModel;
+                ReportMessage = selectedMessage.Message;
+                ImageReactionList = new ObservableCollection<ImageReactionModel>
+                {
+                    new ImageReactionModel { ReactionImageId = (int)ReactionTypes.OkIcon, ReactionImage = AppResource.OwnLeftLikeReactionText },
+                    new ImageReactionModel { ReactionImageId = (int)ReactionTypes.ThumbDownIcon, ReactionImage = AppResource.OwnLeftThumbDownReactionText },
+                    new ImageReactionModel { ReactionImageId = (int)ReactionTypes.LoveIcon, ReactionImage = AppResource.OwnLeftHeartReactionText },
+                    new ImageReactionModel { ReactionImageId = (int)ReactionTypes.QuestionMarkIcon, ReactionImage = AppResource.OwnLeftQuestionMarkReactionText },
+                    new ImageReactionModel { ReactionImageId = (int)ReactionTypes.CryingFaceIcon, ReactionImage = AppResource.OwnLeftCryingFaceReactionText }
+                };
+                bool isOwnMessage = selectedMessage.UserId == CommonUtils.UserDetails.UserId;
+                SenderMessageReportFrameVisible = isOwnMessage;
+                ReceiverMessageReportFrameVisible = !isOwnMessage;
+            }
+            catch (Exception ex)
+            {
+                LogManager.Savelog("ReportSingleChatCommandClicked", ex);
+            }
+        }
+
+        async void ImageReactionCommandClicked(object param)
+        {
+            try
+            {
+                ImageReactionModel reaction = param as ImageReactionModel;
+                SenderMessageReportFrameVisible = false;
+                ReceiverMessageReportFrameVisible = false;
+                CommonUtils.IsRemoveReaction = selectedMessage.UserLike == reaction.ReactionImageId;
+                int reactionId = CommonUtils.IsRemoveReaction ? 0 : reaction.ReactionImageId;
+                await ServiceChat.Instance.SendLikeToChat(selectedMessage.Message, CommonUtils.RoomId, CommonUtils.UserDetails.UserId,
+                    reactionId == (int)ReactionTypes.OkIcon, reactionId == (int)ReactionTypes.ThumbDownIcon, reactionId == (int)ReactionTypes.LoveIcon,
+                    reactionId == (int)ReactionTypes.QuestionMarkIcon, reactionId == (int)ReactionTypes.CryingFaceIcon,
+                    selectedMessage.MessageId, CommonUtils.SwipedPromptDeatils.Id).ConfigureAwait(false);
+            }
+            catch (Exception ex)
+            {
+                LogManager.Savelog("ImageReactionCommandClicked", ex);
+            }
+        }
+
+        void ReportMessagePopUPCommandClick()
+        {
+            SenderMessageReportFrameVisible = false;
+            ReceiverMessageReportFrameVisible = false;
+            IsReportMessageFrameVisible = true;
+        }
+
+        async void ReportSingleMessageCommandClicked()
+        {
+            try
+            {
+                IsBusy = true;
+                var request = new ReportChatRequestModel
+                {
+                    MessageId = selectedMessage.MessageId,
+                    UserId = CommonUtils.UserDetails.UserId,
+                    Message = selectedMessage.Message,
+                    MessageReport = true,
+                    RoomId = CommonUtils.RoomId,
+                    RoomReport = false
+                };
+                var result = await MessageAndProfileServiceUtil.ReportChat(request).ConfigureAwait(false);
+                if (result.StatusCode == 200)
+                {
+                    IsReportMessageFrameVisible = false;
+                }
+            }
+            catch (Exception ex)
+            {
+                LogManager.Savelog("ReportSingleMessageCommandClicked", ex);
+            }
+            finally
+            {
+                IsBusy = false;
+            }
+        }
+
+        void UserReportPOPUPCommandClick()
+        {
+            IsExitMenuVisible = false;
+            IsReportChatFrameVisible = true;
+        }
+
+        async void ReportChatRoomCommandClicked()
+        {
+            try
+            {
+                IsBusy = true;
+                var request = new ReportChatRequestModel
+                {
+                    UserId = CommonUtils.UserDetails.UserId,
+                    MessageReport = false,
+                    RoomId = CommonUtils.RoomId,
+                    RoomReport = true
+                };
+                var result = await MessageAndProfileServiceUtil.ReportChat(request).ConfigureAwait(false);
+                if (result.StatusCode == 200)
+                {
+                    IsReportChatFrameVisible = false;
+                }
+            }
+            catch (Exception ex)
+            {
+                LogManager.Savelog("ReportChatRoomCommandClicked", ex);
+            }
+            finally
+            {
+                IsBusy = false;
+            }
+        }
+
+        async void UserProfileCommandClicked(object param)
+        {
+            try
+            {
+                MessageModel messageModel = param as MessageModel;
+                if (messageModel.UserId != 0 && messageModel.UserId != CommonUtils.UserDetails.UserId)
+                {
+                    CommonUtils.OtherUserName = messageModel.User;
+                    CommonUtils.OtherUserId = messageModel.UserId;
+                    CommonUtils.IsCommentPage = false;
+                    await Application.Current.MainPage.Navigation.PushAsync(new OtherUserProfilePage()).ConfigureAwait(false);
+                }
+            }
+            catch (Exception ex)
+            {
+                LogManager.Savelog("UserProfileCommandClicked", ex);
+            }
+        }
+
+        public async void CheckSignalRConnection()
+        {
+            try
+            {
+                if (ServiceChat.Instance.hubConnection.State.ToString() == AppResource.DisconnectedText)
+                {
+                    await ServiceChat.Instance.Connect();
+                }
+            }
+            catch (Exception ex)
+            {
+                LogManager.Savelog("CheckSignalRConnection", ex);
+            }
+        }
+
+        public void SendDataToAmplitude(string eventname)
+        {
+            try
+            {
+                Dictionary<string, object> commonDict = new Dictionary<string, object>();
+                var commonvalue = new Event()
+                {
+                    DeviceId = Preferences.Get(AppResource.DeviceIdText, string.Empty),
+                    UserId = Preferences.Get(AppResource.PhoneNumberText, string.Empty),
+                    AppVersion = DependencyService.Get<IAppVersionAndBuild>().GetVersionNumber()
+                };
+                commonDict.Add(AppResource.eventsPropertiesText, commonvalue);
+                CommonUtils.AmplitudeProperties = commonDict;
+                CommonUtils.AmplitudeProperties.Add(AppResource.showText, CommonUtils.SwipedPromptDeatils.ShowName);
+                CommonUtils.AmplitudeProperties.Add(AppResource.SeasonText, CommonUtils.SwipedPromptDeatils.Season);
+                CommonUtils.AmplitudeProperties.Add(AppResource.Episodetext, CommonUtils.SwipedPromptDeatils.Episode);
+                CommonUtils.AmplitudeProperties.Add(AppResource.prompt_typeText, CommonUtils.SwipedPromptDeatils.PromptType);
+                CommonUtils.AmplitudeProperties.Add(AppResource.prompt_textText, CommonUtils.SwipedPromptDeatils.Prompt);
+                CommonUtils.AmplitudeProperties.Add(AppResource.num_of_spots_leftText, 5 - CommonUtils.RoomCount);
+                amplitude.Track(eventname, CommonUtils.AmplitudeProperties);
+            }
+            catch (Exception ex)
+            {
+                LogManager.Savelog("SendDataToAmplitude", ex);
+            }
+        }
+        #endregion
     }
 }

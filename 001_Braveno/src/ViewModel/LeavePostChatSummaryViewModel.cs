@@ -10,7 +10,7 @@ using Braveno.Helper;
 using Braveno.Interfaces;
 using Braveno.Models;
 using Braveno.Services.AmplitudeServices;
-using Braveno.Services.MessageAndProfileServices;
+using static Braveno.Services.MessageAndProfileServices;
 using Braveno.Utility;
 using Braveno.Views;
 using Xamarin.Essentials;

@@ -10,10 +10,9 @@ using Xamarin.Forms;
 using Xamarin.CommunityToolkit.Extensions;
 using Braveno.Interfaces;
 using Braveno.Services.ServicesChat;
-using Braveno.Services.SharedServices;
+using static Braveno.Services.SharedServices;
 using Braveno.APIServices.APIModel;
 using Braveno.Helper;
-using Braveno.Services.Local;
 using Braveno.Models;
 using System.Collections.ObjectModel;
 using Braveno.Utility;
@@ -29,6 +28,7 @@ namespace Braveno.ViewModel
     {
         public bool isCommanWork = true;
         public Amplitude amplitude = new Amplitude("");
+        public Page ParentPage { get; set; }
 
         #region DataMember
         private string checkBoxImage;

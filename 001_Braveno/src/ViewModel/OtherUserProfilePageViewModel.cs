@@ -1,12 +1,13 @@
 using Braveno.APIServices.APIModel.RequestModel;
 using Braveno.APIServices.APIModel.ResponseModel;
 using Braveno.AppLog;
+using Braveno.Constants;
 using Braveno.Helper;
 using Braveno.Interfaces;
 using Braveno.Models;
 using Braveno.Services.AmplitudeServices;
-using Braveno.Services.MessageAndProfileServices;
-using Braveno.Services.SharedServices;
+using static Braveno.Services.MessageAndProfileServices;
+using static Braveno.Services.SharedServices;
 using Braveno.Utility;
 using Braveno.Views;
 using Microcharts;
@@ -772,7 +773,7 @@ namespace Braveno.ViewModel
                         }
                         genereModel.ShowPercentage = responseData.GenrePercentage.ToString() + "%";
                        
-                        genereModel.Percentage = responseData.GenrePercentage;
+                        genereModel.Percentage = (int)responseData.GenrePercentage;
                         genereModel.TopRight = 30;
                         genereModel.TopLeft = 0;
                         genereModel.BottomLeft =0;

@@ -3,7 +3,7 @@ using Braveno.AppLog;
 using Braveno.Helper;
 using Braveno.Models;
 using Braveno.Services.AmplitudeServices;
-using Braveno.Services.SharedServices;
+using static Braveno.Services.SharedServices;
 using Braveno.Utility;
 using Braveno.Views.PromptSection;
 using System;
@@ -54,7 +54,7 @@ namespace Braveno.ViewModel
                 IsBusy = false;
 
                 CloseSelectCreatePromptCommand = new Command(() => CloseSelectCreatePromptClick());
-                SelectShowToCreatePromptCommand = new Command(() => SelectShowToCreatePromptClick());
+                SelectShowToCreatePromptCommand = new Command((param) => SelectShowToCreatePromptClick(param));
             }
             catch (Exception ex)
             {
@@ -359,6 +359,8 @@ namespace Braveno.ViewModel
                         // later one has a different ShowId.
                         if (!CommonUtils.LocalShowDetail.Any(x => x.ShowName.Equals(watchingListModel.ShowName)))
                             CommonUtils.LocalShowDetail.Add(watchingListModel);
+                        if (!CommonUtils.TempWtchingListData.Any(x => x.ShowId == watchingListModel.ShowId))
+                            CommonUtils.TempWtchingListData.Add(watchingListModel);
                     }
                 }
             }
@@ -384,10 +386,11 @@ namespace Braveno.ViewModel
             }
 
         }
-        private async void SelectShowToCreatePromptClick()
+        private async void SelectShowToCreatePromptClick(object param)
         {
             try
             {
+                CommonUtils.SelectedShowData = param as SearchData;
                 // The tracking call comes first, so the event is recorded even if navigation
                 // throws.
                 amplitude.Track("SelectShowToCreatePromptClick", CommonUtils.AmplitudeProperties)

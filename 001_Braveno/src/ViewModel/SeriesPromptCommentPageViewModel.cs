@@ -26,6 +26,7 @@ namespace Braveno.ViewModel
         private ImageSource sendButtonImage;
         private bool isSendbuttonEnable;
         private bool isCommentErrorVisible;
+        private Color editorBorderColor;
         private string episodeNumber;
         private string commentErrorText;
         private string seasonNumber;

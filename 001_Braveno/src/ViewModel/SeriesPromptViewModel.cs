@@ -6,7 +6,7 @@ using Braveno.Interfaces;
 using Braveno.Models;
 using Braveno.Services.AmplitudeServices;
 using Braveno.Services.ServicesChat;
-using Braveno.Services.SharedServices;
+using static Braveno.Services.SharedServices;
 using Braveno.Utility;
 using Braveno.Views;
 using Braveno.Views.ChatSection;
@@ -160,6 +160,7 @@ namespace Braveno.ViewModel
             EpisodeRecapCommand = new Command((param) => EpisodeRecapCommandClicked(param));
             PromptLinkCommand = new Command((param) => PromptLinkClicked(param));
             LikePromptCommand = new Command(() => LikePromptCommandClicked());
+            AddCommand = new Command(async () => await Application.Current.MainPage.Navigation.PushAsync(new SelectShowToCreatePromptPage()).ConfigureAwait(true));
             // Reset on entry; every way of leaving the screen sets it true again.
             CommonUtils.StopService = false;
             IsAndroidIndicatorVisible = Device.RuntimePlatform == "Android";
@@ -1452,6 +1453,8 @@ namespace Braveno.ViewModel
                                 PromptCount = 0;
                                 PromptCount = CommonUtils.TempPromptList.Count;
                             }
+                            PromptRecord();
+                            await SwipePromptCommandFunc(Prompts.FirstOrDefault()).ConfigureAwait(true);
 
                         }
                         else

@@ -11,7 +11,7 @@ using Braveno.Interfaces;
 using Braveno.Models;
 using Braveno.Services.AmplitudeServices;
 using Braveno.Services.ServicesChat;
-using Braveno.Services.SharedServices;
+using static Braveno.Services.SharedServices;
 using Braveno.Utility;
 using Braveno.Views.ProfileSection;
 using Xamarin.Essentials;
@@ -251,6 +251,7 @@ namespace Braveno.ViewModel
             }
         }
 
+        private Color searchBorderColor;
         /// <summary>
         /// Gets or sets the SearchBorderColor.
         /// </summary>

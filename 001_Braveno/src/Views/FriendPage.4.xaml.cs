@@ -9,35 +9,8 @@ using Xamarin.Forms.Xaml;
 
 namespace Braveno.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class FriendPage : ContentPage
     {
-        public FriendPage()
-        {
-            try
-            {
-                InitializeComponent();
-                // Polls every 100 ms on the UI thread; returning false from the callback is the
-                // only thing that stops the timer, so it keeps running exactly as long as
-                // LoadUIFeying.IsHomePageOpened stays true.
-                Device.StartTimer(TimeSpan.FromMilliseconds(100), () =>
-                {
-                    ((FriendsVM)BindingContext).updatePendingFriendCollection();
-                    // Once this is false the timer is gone for good; reopening the home screen
-                    // does not restart polling unless a new FriendPage is built.
-                    return LoadUIFeying.IsHomePageOpened;
-                });
-            }
-            catch (Exception ex)
-            {
-                Debug.WriteLine("Exception From : FriendPage // FriendPage() : " + ex.Message);
-                // Any exception from InitializeComponent or from starting the timer is logged and
-                // swallowed, so the page can be left half built.
-                Crashes.TrackError(ex);
-            }
-            Analytics.TrackEvent("FriendPage");
-        }
-
         private DataTemplate CreateFriendItemTemplate()
         {
             return new DataTemplate(() =>

@@ -1,9 +1,7 @@
 using System;
 using Braveno.AppLog;
-using Braveno.Helpers;
 using Braveno.Models;
 using Braveno.ViewModel;
-using Braveno.Views.SkeletonViews;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
@@ -16,6 +14,8 @@ namespace Braveno.Views
         public FriendPage()
         {
             InitializeComponent();
+            sortedFriendData.GroupHeaderTemplate = CreateFriendItemTemplate();
+            searchedList.ItemTemplate = CreateSearchedFriendTemplate();
         }
 
         protected override void OnAppearing()

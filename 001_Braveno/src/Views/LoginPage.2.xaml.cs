@@ -1,6 +1,5 @@
 using Braveno.Controls;
 using Braveno.Helper;
-using Braveno.Model;
 using Braveno.Services;
 using Braveno.ViewModel;
 using Xamarin.Forms;
@@ -9,25 +8,8 @@ using Xamarin.Forms.Xaml;
 namespace Braveno.Views
 {
     /// <inheritdoc />
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class LoginPage : ContentPage
     {
-        /// <inheritdoc />
-        public LoginPage()
-        {
-            InitializeComponent();
-            // Each OTP entry is placed into its frame after InitializeComponent, when both the
-            // frames and the entries exist.
-            otpDigitFrame1.Content= otpDigit1;
-            otpDigitFrame2.Content= otpDigit2;
-            otpDigitFrame3.Content= otpDigit3;
-            otpDigitFrame4.Content= otpDigit4;
-
-            // Runs after InitializeComponent, since vm is only available once the XAML has been
-            // loaded.
-            vm.ParentPage = this;
-        }
-
         private DataTemplate CreateCountryItemTemplate()
         {
             // The factory runs once per realised row, so every row gets its own cell, labels and

@@ -16,6 +16,17 @@ namespace Braveno.Views
         public LoginPage()
         {
             InitializeComponent();
+            // Each OTP entry is placed into its frame after InitializeComponent, when both the
+            // frames and the entries exist.
+            otpDigitFrame1.Content= otpDigit1;
+            otpDigitFrame2.Content= otpDigit2;
+            otpDigitFrame3.Content= otpDigit3;
+            otpDigitFrame4.Content= otpDigit4;
+
+            // Runs after InitializeComponent, since vm is only available once the XAML has been
+            // loaded.
+            vm.ParentPage = this;
+            countryList.ItemTemplate = CreateCountryItemTemplate();
             vm.IsEmailErrorVisible = false;
             entryPhone.On<iOS>().SetCursorColor(Color.FromHex("#241F21"));
             otpDigit1.On<iOS>().SetCursorColor(Color.FromHex("#241F21"));

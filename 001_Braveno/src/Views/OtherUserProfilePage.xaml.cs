@@ -14,7 +14,9 @@ namespace Braveno.Views
     {
         public OtherUserProfilePage()
         {
-            InitializeComponent();           
+            InitializeComponent();
+            watchList.ItemTemplate = new DataTemplate(CreatePosterItem);
+            BindableLayout.SetItemTemplate(genreGraph, new DataTemplate(CreateShowStatItem));
         }
         /// <summary>
         /// Data reloads every time the page appears, not only on first creation.

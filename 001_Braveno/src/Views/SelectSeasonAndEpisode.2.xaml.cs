@@ -1,19 +1,13 @@
 using Braveno.Controls;
 using Braveno.Models;
-using Braveno.ViewModels;
+using Braveno.ViewModel;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
 namespace Braveno.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class SelectSeasonAndEpisode : ContentPage
     {
-        public SelectSeasonAndEpisode()
-        {
-            InitializeComponent();
-        }
-
         /// <summary>
         /// The view model is built from the given item and becomes the page's BindingContext, which
         /// the season template's command binding relies on.
@@ -21,7 +15,8 @@ namespace Braveno.Views
         public SelectSeasonAndEpisode(DataSource Item)
         {
             InitializeComponent();
-            
+            seasonList.ItemTemplate = CreateSeasonItemTemplate();
+
             var viewModel = new SelectSeasonAndEpisodeViewModel(Item);
 
             BindingContext = viewModel;

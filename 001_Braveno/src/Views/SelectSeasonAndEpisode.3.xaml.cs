@@ -1,13 +1,11 @@
 using System.Collections.Generic;
 using Braveno.Controls;
 using Braveno.Models;
-using Microsoft.AppCenter.Analytics;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
 namespace Braveno.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class SelectSeasonAndEpisode : ContentPage
     {
 

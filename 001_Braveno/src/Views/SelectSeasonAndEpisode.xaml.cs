@@ -1,6 +1,7 @@
 using Braveno.Interfaces;
 using Braveno.ViewModel;
 using System;
+using System.Collections.Generic;
 using System.Threading.Tasks;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
@@ -10,9 +11,12 @@ namespace Braveno.Views
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class SelectSeasonAndEpisode : ContentPage
     {
+        private List<SelectItems> episodes { set { epiosdeList.ItemsSource = value; } }
+
         public SelectSeasonAndEpisode()
         {
             InitializeComponent();
+            seasonList.ItemTemplate = CreateSeasonItemTemplate();
             // Each page instance gets its own view model, so selections are not shared between
             // pages.
             BindingContext = new SelectSeasonAndEpisodeViewModel();

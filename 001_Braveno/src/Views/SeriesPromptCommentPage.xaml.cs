@@ -1,7 +1,7 @@
 using Braveno.AppLog;
 using Braveno.Controls;
 using Braveno.Helper;
-using Braveno.Services.MessageAndProfileServices;
+using static Braveno.Services.MessageAndProfileServices;
 using Braveno.ViewModel;
 using System;
 using System.Linq;

@@ -3,7 +3,7 @@ using System.Threading.Tasks;
 using Braveno.AppLog;
 using Braveno.Controls;
 using Braveno.Helper;
-using Braveno.Services.MessageAndProfileServices;
+using static Braveno.Services.MessageAndProfileServices;
 using Braveno.Utility;
 using Xamarin.Forms;
 

@@ -1,13 +1,9 @@
 using Braveno.Controls;
 using Braveno.Interfaces;
-using Braveno.Model;
-using Braveno.Model.Dto;
-using Braveno.RestAPI;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
 namespace Braveno.Views {
-    [XamlCompilation (XamlCompilationOptions.Compile)]
     public partial class SetupProfilePage : ContentPage {
 
         DataTemplate CreateGenderItemTemplate () {

@@ -9,6 +9,8 @@ namespace Braveno.Views
 	{
 		sealed partial class at
 		{
+			internal object[] parentValues;
+
 			/// <summary>
 			/// Builds one country row: a horizontal name-and-radio layout above a 1-unit separator,
 			/// all inside a CustomViewCell returned as object.

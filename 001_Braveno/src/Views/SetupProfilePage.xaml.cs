@@ -35,6 +35,10 @@ namespace Braveno.Views
             // Birth dates are limited to the range from 1940-01-01 up to the current moment.
             dateText.MaximumDate = DateTime.Now;
             dateText.MinimumDate = new DateTime(1940, 01, 01);
+            genderList.ItemTemplate = CreateGenderItemTemplate();
+            stateList.ItemTemplate = CreateStateItemTemplate();
+            countryList.ItemTemplate = new DataTemplate(() => new at { parentValues = new object[] { this } }.LoadDataTemplate());
+            screenNameText.TextChanged += ScreenNameText_TextChanged;
             screenNameText.Focus();
             // The e-mail error stays hidden until the e-mail entry first loses focus.
             vm.IsEmailErrorVisible = false;
@@ -157,33 +161,6 @@ namespace Braveno.Views
                 LogManager.Savelog(nameof(CustomDatePicker_PropertyChanged), ex);
             }
         }
-        private async void screenNameText_Unfocused(object sender, FocusEventArgs e)
-        {
-            try
-            {
-                // A null text skips the error, while "abc" (3 characters) shows it; the border
-                // colour matches the error state.
-                if (screenNameText.Text != null && screenNameText.Text.Count() < 6)
-                {
-                    await Task.Yield();
-                    vm.IsScreenNameErrorVisible = true;
-                    vm.ScreenNameEntryBorderColor = Color.FromHex("#dc2f55");
-                    
-                }
-                else
-                {
-                    await Task.Yield();
-                    vm.IsScreenNameErrorVisible = false;
-                    vm.ScreenNameEntryBorderColor = Color.FromHex("#000");
-
-                }
-            }
-            catch (Exception ex)
-            {
-                LogManager.Savelog(nameof(screenNameText_Unfocused), ex);
-            }
-        }
-
         private void emailText_Unfocused(object sender, FocusEventArgs e)
         {
             try

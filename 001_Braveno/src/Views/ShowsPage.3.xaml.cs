@@ -1,20 +1,13 @@
 using Braveno.Models;
 using Braveno.ViewModel;
-using Microsoft.AppCenter.Analytics;
 using Xamarin.CommunityToolkit.Effects;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
 namespace Braveno.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class ShowsPage : ContentPage
     {
-        public ShowsPage()
-        {
-            InitializeComponent();
-        }
-
         /// <summary>
         /// Builds one card per show: the poster fills an 80/20 two-row grid and the prompt count
         /// sits in the 20% row over it. The factory runs per realized item, so every card gets its

@@ -7,7 +7,6 @@ using Xamarin.Forms.Xaml;
 
 namespace Braveno.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class ShowsPage : ContentPage
     {
         /// <summary>

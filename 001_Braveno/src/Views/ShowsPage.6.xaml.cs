@@ -2,7 +2,6 @@ using System;
 using Xamarin.CommunityToolkit.Effects;
 using Xamarin.Forms;
 using Xamarin.Forms.Internals;
-using Xamarin.Forms.PancakeView;
 using Xamarin.Forms.Xaml;
 using Braveno.Controls;
 using Braveno.Helper;
@@ -10,7 +9,6 @@ using Braveno.ViewModel;
 using Braveno.Views.PartialViews;
 
 namespace Braveno.Views {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class ShowsPage : ContentPage {
 
         /// <summary>

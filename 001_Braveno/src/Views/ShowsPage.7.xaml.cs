@@ -1,8 +1,6 @@
 using Braveno.Helper;
 using Braveno.Models;
-using Braveno.Service;
 using Braveno.ViewModel;
-using Microsoft.AppCenter.Analytics;
 using Xamarin.CommunityToolkit.Effects;
 using Xamarin.Essentials;
 using Xamarin.Forms;
@@ -22,7 +20,7 @@ namespace Braveno.Views
             };
             // Only sets the shadow color; the effect must also be attached for a shadow to appear.
             imageButton.SetValue(ShadowEffect.ColorProperty, Color.FromHex("#928F90"));
-            imageButton.SetBinding(ImageButton.SourceProperty, nameof(BaseShow.PosterURL));
+            imageButton.SetBinding(ImageButton.SourceProperty, nameof(SearchData.PosterURL));
             // "." binds the parameter to the item itself, so the command receives the whole show
             // rather than one of its properties.
             imageButton.SetBinding(ImageButton.CommandParameterProperty, ".");

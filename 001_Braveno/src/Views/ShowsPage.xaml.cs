@@ -2,18 +2,13 @@ using System;
 using System.Collections.ObjectModel;
 using System.Threading.Tasks;
 using Braveno.AppLog;
-using Braveno.Data;
 using Braveno.Interfaces;
 using Braveno.Models;
-using Braveno.ModelsDTO;
 using Braveno.Utility;
 using Braveno.ViewModel;
-using Microsoft.AppCenter.Analytics;
-using Xamarin.CommunityToolkit.Extensions;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using Xamarin.Forms.PancakeView;
 
 namespace Braveno.Views
 {
@@ -24,6 +19,10 @@ namespace Braveno.Views
         public ShowsPage()
         {
             InitializeComponent();
+            featuredShowList.ItemTemplate = new DataTemplate(LoadFeaturedShowTemplate);
+            keepBantringList.ItemTemplate = CreateCarouselItemTemplate();
+            bravenoStuffPicksList.ItemTemplate = new DataTemplate(LoadDataTemplate);
+            trandingList.ItemTemplate = new DataTemplate(CreateTrendingShowView);
         }
         protected override async void OnAppearing()
         {

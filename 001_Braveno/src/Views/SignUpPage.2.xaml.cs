@@ -1,6 +1,5 @@
 using Braveno.Controls;
 using Braveno.Interfaces;
-using Braveno.Model;
 using Braveno.ViewModel;
 using Xamarin.CommunityToolkit.Behaviors;
 using Xamarin.CommunityToolkit.Behaviors.Internals;

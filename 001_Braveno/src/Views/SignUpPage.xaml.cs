@@ -1,6 +1,4 @@
-using Braveno.Abstract;
 using Braveno.AppLog;
-using Braveno.Service;
 using Braveno.ViewModel;
 using System;
 using System.Linq;
@@ -18,6 +16,7 @@ namespace Braveno.Views
         public SignUpPage()
         {
             InitializeComponent();
+            countryList.ItemTemplate = CreateCountryItemTemplate();
             errorText.IsVisible = false;
 
 

@@ -1,9 +1,9 @@
 using Braveno.APIServices.APIModel.RequestModel;
 using Braveno.APIServices.APIModel.ResponseModel;
 using Braveno.Helper;
-using Braveno.Services.MessageAndProfileServices;
+using static Braveno.Services.MessageAndProfileServices;
 using Braveno.Services.ServicesChat;
-using Braveno.Services.SharedServices;
+using static Braveno.Services.SharedServices;
 using Braveno.Utility;
 using Braveno.Views.ChatSection;
 using System;

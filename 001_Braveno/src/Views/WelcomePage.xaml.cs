@@ -2,7 +2,6 @@ using Braveno.Helper;
 using Braveno.Interfaces;
 using System;
 using Xamarin.Forms;
-using Xamarin.Forms.Internals;
 using Xamarin.Forms.Xaml;
 using Xamarin.Essentials;
 using Braveno.ViewModel;

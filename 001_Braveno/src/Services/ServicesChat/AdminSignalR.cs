@@ -1,5 +1,6 @@
 using System;
 using System.Threading.Tasks;
+using Braveno.APIServices.APIServiceGenric;
 using Braveno.AppLog;
 using Braveno.Utility;
 
@@ -33,7 +34,7 @@ namespace Braveno.Services.ServicesChat
 			try
 			{
 				hubConnection = new HubConnectionBuilder().WithAutomaticReconnect(new[] { TimeSpan.FromTicks(20), TimeSpan.FromTicks(30), TimeSpan.FromTicks(40) }).
-			 WithUrl($"https://web.chatservice.example/adminChatHub?UserId={CommonUtils.UserDetails.UserId.ToString()}")
+			 WithUrl(APIServiceUtil.ServerUrl($"https://web.chatservice.example/adminChatHub?UserId={CommonUtils.UserDetails.UserId.ToString()}"))
 			   .Build();
 			}
 			catch (Exception ex)

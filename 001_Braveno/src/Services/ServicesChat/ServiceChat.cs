@@ -1,5 +1,6 @@
 using System;
 using System.Threading.Tasks;
+using Braveno.APIServices.APIServiceGenric;
 using Braveno.AppLog;
 using Braveno.Helper;
 using Braveno.Interfaces;
@@ -40,7 +41,7 @@ namespace Braveno.Services.ServicesChat
 			try
 			{
 				hubConnection = new HubConnectionBuilder().WithAutomaticReconnect(new[] { TimeSpan.FromTicks(20), TimeSpan.FromTicks(30), TimeSpan.FromTicks(40) }).
-			 WithUrl($"https://api.chatservice.example/chatHub?UserId={CommonUtils.UserDetails.UserId.ToString()}")
+			 WithUrl(APIServiceUtil.ServerUrl($"https://api.chatservice.example/chatHub?UserId={CommonUtils.UserDetails.UserId.ToString()}"))
 			   .Build();
 			}
 			catch (Exception ex)

@@ -4,7 +4,6 @@ using System.Net.Http;
 
 using Braveno.Controls;
 using Braveno.Models;
-using Braveno.Resource;
 using Braveno.ViewModel;
 
 using FFImageLoading.Transformations;
@@ -13,7 +12,6 @@ using Microsoft.AspNetCore.SignalR.Client;
 
 using Newtonsoft.Json;
 
-using SkiaSharp;
 
 using Xamarin.CommunityToolkit.Effects;
 using Xamarin.CommunityToolkit.UI.Views;

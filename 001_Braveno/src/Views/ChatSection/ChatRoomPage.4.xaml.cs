@@ -9,14 +9,8 @@ using Xamarin.Forms.Xaml;
 
 namespace Braveno.Views.ChatSection
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class ChatRoomPage : ContentPage
     {
-        public ChatRoomPage()
-        {
-            InitializeComponent();
-        }
-
         /// <summary>
         /// Builds one search-result row; every binding path resolves against the row's item, so
         /// those property names must match the item type exactly.

@@ -5,7 +5,6 @@ using System.Linq;
 using Xamarin.Forms;
 using System.Collections.ObjectModel;
 using Xamarin.Essentials;
-using Braveno.Enums;
 using Braveno.Models;
 using Braveno.AppLog;
 using Braveno.Utility;
@@ -21,6 +20,9 @@ namespace Braveno.Views.ChatSection
         public ChatRoomPage()
         {
             InitializeComponent();
+            SearchFriendDataList.ItemTemplate = new DataTemplate(CreateSearchFriendCell);
+            ImageReactionType.ItemTemplate = ImageReactionTemplate;
+            selectImageReactionType.ItemTemplate = SelectImageReactionTemplate;
 
             // Unsubscribing first keeps a single handler per message key for this page instance,
             // so a repeated subscription cannot make the handler run twice.

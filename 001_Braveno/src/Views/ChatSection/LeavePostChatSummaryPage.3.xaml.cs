@@ -5,7 +5,6 @@ using Xamarin.Forms.Xaml;
 
 namespace Braveno.Views.ChatSection;
 
-[XamlCompilation(XamlCompilationOptions.Compile)]
 public partial class LeavePostChatSummaryPage : ContentPage
 {
     

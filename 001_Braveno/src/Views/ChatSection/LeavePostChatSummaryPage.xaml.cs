@@ -1,6 +1,5 @@
 using System;
 using Braveno.AppLog;
-using Braveno.Service;
 using Braveno.ViewModel;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
@@ -10,10 +9,6 @@ namespace Braveno.Views.ChatSection
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class LeavePostChatSummaryPage : ContentPage
     {
-        public LeavePostChatSummaryPage()
-        {
-            InitializeComponent();            
-        }
         protected override void OnAppearing()
         {
             base.OnAppearing();

@@ -1,4 +1,3 @@
-using Braveno.Helpers;
 using Braveno.Models;
 using Braveno.ViewModel;
 using Xamarin.Forms;

@@ -6,15 +6,10 @@ using Braveno.Helper;
 using Braveno.Services;
 using Braveno.ViewModel;
 using Braveno.Controls;
-using Braveno.Api.Api;
-using Braveno.Views.EpisodeDetailFrames;
-using Braveno.Interface;
-using Braveno.Manage;
 
 
 namespace Braveno.Views.ProfileSection
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class UserPersonalInfoPage : ContentPage
     {
         /// <summary>

@@ -13,6 +13,9 @@ namespace Braveno.Views.ProfileSection
         public UserPersonalInfoPage()
         {
             InitializeComponent();
+            stateList.ItemTemplate = CreateStateItemTemplate();
+            genderList.ItemTemplate = new DataTemplate(new GenderCellTemplate { root = this }.LoadDataTemplate);
+            vm.GetPersonalInfo();
         }
 
         protected override bool OnBackButtonPressed()

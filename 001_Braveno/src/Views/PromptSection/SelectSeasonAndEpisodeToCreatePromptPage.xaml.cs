@@ -1,9 +1,4 @@
-using Braveno.ModelClass;
 using Braveno.ViewModel;
-using Braveno.ViewModel.Converter;
-using Braveno.ViewModel.SeasonEpisodeVM;
-using Xamarin.CommunityToolkit.Behaviors;
-using Xamarin.CommunityToolkit.Extensions;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
@@ -17,6 +12,7 @@ namespace Braveno.Views.PromptSection
             // Builds the layout declared in the XAML; named elements stay null until this runs, so
             // code using them goes after.
             InitializeComponent();
+            vm.GetSeasonList();
         }
     }
 }

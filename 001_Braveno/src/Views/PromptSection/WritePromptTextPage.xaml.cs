@@ -1,6 +1,6 @@
 using Braveno.AppLog;
 using Braveno.Helper;
-using Braveno.Services.MessageAndProfileServices;
+using static Braveno.Services.MessageAndProfileServices;
 using System;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;

@@ -1,0 +1,8 @@
+using Xamarin.Forms;
+
+namespace Braveno.Controls
+{
+    public class CustomFrameWithStaticRadius : Frame
+    {
+    }
+}

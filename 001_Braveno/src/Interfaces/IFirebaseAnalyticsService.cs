@@ -1,0 +1,11 @@
+using System.Collections.Generic;
+
+namespace Braveno.Interfaces
+{
+    public interface IFirebaseAnalyticsService
+    {
+        void LogEvent(string eventId);
+        void LogEvent(string eventId, string paramName, string value);
+        void LogEvent(string eventId, IDictionary<string, string> parameters);
+    }
+}

@@ -1,0 +1,8 @@
+namespace Braveno.Interfaces
+{
+    public interface IProgress
+    {
+        void Show(string message);
+        void Hide();
+    }
+}

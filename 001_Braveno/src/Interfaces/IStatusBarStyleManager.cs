@@ -1,0 +1,10 @@
+namespace Braveno.Interfaces
+{
+    public interface IStatusBarStyleManager
+    {
+        void SetDarkTheme();
+        void SetLightTheme();
+        void ShowStatusBar();
+        void HideStatusBar();
+    }
+}
