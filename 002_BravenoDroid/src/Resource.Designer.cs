@@ -1,7 +1,6 @@
 #pragma warning disable 1591
 
 namespace Braveno.Droid {
-	[global::System.CodeDom.Compiler.GeneratedCodeAttribute ("Xamarin.Android.Build.Tasks", "13.1.0.5")]
 	public partial class Resource {
 		
 		static Resource() {

@@ -6,6 +6,8 @@ using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
 
 
+[assembly: Xamarin.Forms.ExportRenderer(typeof(Xamarin.Forms.ViewCell), typeof(Braveno.Droid.CustomRenderer.CustomCollectionViewCellRenderer))]
+
 namespace Braveno.Droid.CustomRenderer
 {
     public class CustomCollectionViewCellRenderer : ViewCellRenderer

@@ -6,6 +6,8 @@ using Braveno.Droid.CustomRenderer;
 using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
 
+[assembly: Xamarin.Forms.ExportRenderer(typeof(Braveno.Controls.CustomDatePicker), typeof(Braveno.Droid.CustomRenderer.CustomDatePickerRenderer))]
+
 namespace Braveno.Droid.CustomRenderer
 {
     [System.Obsolete]

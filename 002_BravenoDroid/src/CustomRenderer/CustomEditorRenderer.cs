@@ -9,6 +9,8 @@ using System.ComponentModel;
 using Android.Views;
 using System.Security;
 
+[assembly: Xamarin.Forms.ExportRenderer(typeof(Braveno.Controls.CustomEditor), typeof(Braveno.Droid.CustomRenderer.CustomEditorRenderer))]
+
 namespace Braveno.Droid.CustomRenderer
 {
     public class CustomEditorRenderer : EditorRenderer

@@ -4,6 +4,8 @@ using Braveno.Droid.CustomRenderer;
 using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
 
+[assembly: Xamarin.Forms.ExportRenderer(typeof(Braveno.Controls.CustomEntry), typeof(Braveno.Droid.CustomRenderer.CustomEntryRenderer))]
+
 namespace Braveno.Droid.CustomRenderer
 {
     public class CustomEntryRenderer : EntryRenderer

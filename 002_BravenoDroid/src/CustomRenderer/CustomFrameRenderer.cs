@@ -9,6 +9,8 @@ using Xamarin.Forms.Platform.Android;
 using Xamarin.Forms.Platform.Android.AppCompat;
 using Braveno.AppLog;
 
+[assembly: Xamarin.Forms.ExportRenderer(typeof(Braveno.Controls.CustomFrame), typeof(Braveno.Droid.CustomRenderer.CustomFrameRenderer))]
+
 namespace Braveno.Droid.CustomRenderer
 {
     public class CustomFrameRenderer : Xamarin.Forms.Platform.Android.AppCompat.FrameRenderer

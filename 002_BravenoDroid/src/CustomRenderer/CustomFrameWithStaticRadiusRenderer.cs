@@ -9,6 +9,8 @@ using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
 using Xamarin.Forms.Platform.Android.AppCompat;
 
+[assembly: Xamarin.Forms.ExportRenderer(typeof(Braveno.Controls.CustomFrameWithStaticRadius), typeof(Braveno.Droid.CustomRenderer.CustomFrameWithStaticRadiusRenderer))]
+
 namespace Braveno.Droid.CustomRenderer
 {
     public class CustomFrameWithStaticRadiusRenderer : Xamarin.Forms.Platform.Android.AppCompat.FrameRenderer

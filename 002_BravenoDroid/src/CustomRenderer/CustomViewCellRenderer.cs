@@ -7,6 +7,8 @@ using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
 using System.ComponentModel;
 
+[assembly: Xamarin.Forms.ExportRenderer(typeof(Braveno.Controls.CustomViewCell), typeof(Braveno.Droid.CustomRenderer.CustomViewCellRenderer))]
+
 namespace Braveno.Droid.CustomRenderer
 {
     public class CustomViewCellRenderer : ViewCellRenderer

@@ -8,6 +8,8 @@ using System.ComponentModel;
 using Braveno.AppLog;
 using System;
 
+[assembly: Xamarin.Forms.ExportRenderer(typeof(Braveno.Controls.GradientLabel), typeof(Braveno.Droid.CustomRenderer.GradientLabelRenderer))]
+
 namespace Braveno.Droid.CustomRenderer
 {
     public class GradientLabelRenderer : Xamarin.Forms.Platform.Android.LabelRenderer

@@ -3,6 +3,8 @@ using Xamarin.Forms.Platform.Android;
 using Android.Content;
 using Braveno.Controls;
 
+[assembly: Xamarin.Forms.ExportRenderer(typeof(Braveno.Controls.PdfViewRenderercs), typeof(Braveno.Droid.CustomRenderer.WebViewRendererAndroid))]
+
 namespace Braveno.Droid.CustomRenderer
 {
     public class WebViewRendererAndroid : WebViewRenderer

@@ -1,6 +1,8 @@
 using Braveno.Droid.NativeDependencyServices;
 using Braveno.Interfaces;
 
+[assembly: Xamarin.Forms.Dependency(typeof(Braveno.Droid.NativeDependencyServices.AppSettings_Droid))]
+
 namespace Braveno.Droid.NativeDependencyServices
 {
     using System.Threading.Tasks;

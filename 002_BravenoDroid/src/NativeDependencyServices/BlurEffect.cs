@@ -7,6 +7,8 @@ using System.IO;
 using Xamarin.Forms;
 
 
+[assembly: Xamarin.Forms.Dependency(typeof(Braveno.Droid.NativeDependencyServices.BlurEffect))]
+
 namespace Braveno.Droid.NativeDependencyServices
 {
     public class BlurEffect : IBlurEffect
@@ -15,7 +17,7 @@ namespace Braveno.Droid.NativeDependencyServices
         {
             if (!(Forms.Context is MainActivity activity)) return null;
 
-            View rootView = activity.Window.DecorView;
+            Android.Views.View rootView = activity.Window.DecorView;
             rootView.DrawingCacheEnabled = true;
             Bitmap screenshot = rootView.GetDrawingCache(true);
 

@@ -3,6 +3,8 @@ using Braveno.Interfaces;
 using System;
 using Xamarin.Forms;
 
+[assembly: Xamarin.Forms.Dependency(typeof(Braveno.Droid.NativeDependencyServices.Progress))]
+
 namespace Braveno.Droid.NativeDependencyServices
 {
     public class Progress : IProgress

@@ -3,6 +3,8 @@ using Android.Content.PM;
 using Braveno.Droid.NativeDependencyServices;
 using Braveno.Interfaces;
 
+[assembly: Xamarin.Forms.Dependency(typeof(Braveno.Droid.NativeDependencyServices.VersionAndBuild_Android))]
+
 namespace Braveno.Droid.NativeDependencyServices
 {
     public class VersionAndBuild_Android : IAppVersionAndBuild
