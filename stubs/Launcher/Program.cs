@@ -10,13 +10,18 @@ namespace Launcher
     {
         public static void Main()
         {
+            Start();
+            Xamarin.Forms.Platform.Android.ConsoleScreen.Run();
+        }
+
+        public static void Start()
+        {
             var head = Assembly.Load("Braveno.Droid");
             var mainLauncher = head.GetTypes().First(t => t.GetCustomAttribute<ActivityAttribute>()?.MainLauncher == true);
             var intent = new Intent(Application.Context, mainLauncher) { Action = Intent.ActionMain };
             intent.AddCategory(Intent.CategoryLauncher);
             intent.AddFlags(ActivityFlags.NewTask);
             Xamarin.Forms.Forms.RunOnMainThread(() => PhoneShell.StartActivity(intent));
-            Xamarin.Forms.Platform.Android.ConsoleScreen.Run();
         }
     }
 }
