@@ -1,7 +1,12 @@
 using System;
 using System.IO;
 using System.Runtime.CompilerServices;
+using System.Threading;
+using System.Threading.Tasks;
+using Braveno.APIServices.APIModel.RequestModel;
+using Braveno.APIServices.APIModel.ResponseModel;
 using Braveno.Helper;
+using Braveno.Services;
 using Braveno.Utility;
 using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
@@ -34,6 +39,34 @@ namespace Braveno.Tests
         {
             Launcher.Program.Start();
             return ConsoleScreen.Render();
+        }
+
+        static int nextPhone = 5550100;
+
+        /// <summary>A user who exists on the server: signed up, then logged in once (the login's token is kept).</summary>
+        public static async Task<(UserData User, string Token)> NewUser(string name)
+        {
+            string phone = "+1" + Interlocked.Increment(ref nextPhone).ToString("D7") + "000";
+            string userName = name + nextPhone;
+            var signUp = await SharedServices.ServiceUtil.UserSignUp(new SignupRequest { PhoneNumber = phone, UserName = userName, BirthDate = "1990-05-21", Country = "United States (US)", IsActive = true });
+            if (signUp.CommonResponseModel.StatusCode != 200)
+                throw new InvalidOperationException("sign-up refused: " + signUp.CommonResponseModel.Message);
+            var login = await SharedServices.ServiceUtil.UserLogin(new UserLoginRequest { MobileNo = phone, DevicePlatform = "Android" });
+            return (new UserData { UserId = login.UserLoginData.Id, UserName = login.UserLoginData.UserName, MobileNo = phone, PhoneNumber = phone }, login.Token);
+        }
+
+        /// <summary>Starts the app for a new user whose login is saved as LoginViewModel saves it (the saved-login start).</summary>
+        public static UserData SignedIn(string name)
+        {
+            ServerFixture.Start();
+            var (user, token) = NewUser(name).GetAwaiter().GetResult();
+            CommonUtils.SavePrefrences(AppResource.TokenText, token);
+            CommonUtils.SavePrefrences(AppResource.UserAlreadyLoggedInText, AppResource.trueText);
+            CommonUtils.SavePrefrences(AppResource.UserIDText, user.UserId.ToString());
+            CommonUtils.SavePrefrences(AppResource.PhoneNumberText, user.PhoneNumber);
+            CommonUtils.SavePrefrences(AppResource.UserNameText, user.UserName);
+            Restart();
+            return user;
         }
 
         /// <summary>One command typed on the screen; returns the screen printed after the app has settled.</summary>

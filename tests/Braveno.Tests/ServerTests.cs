@@ -17,23 +17,12 @@ namespace Braveno.Tests
 {
     public class ServerTests
     {
-        static int nextPhone = 5550100;
-
         public ServerTests()
         {
             ServerFixture.Start();
         }
 
-        static async Task<UserData> NewUser(string name)
-        {
-            string phone = "+1" + Interlocked.Increment(ref nextPhone).ToString("D7") + "000";
-            string userName = name + nextPhone;
-            var signUp = await SharedServices.ServiceUtil.UserSignUp(new SignupRequest { PhoneNumber = phone, UserName = userName, BirthDate = "1990-05-21", Country = "United States (US)", IsActive = true });
-            Assert.Equal(200, signUp.CommonResponseModel.StatusCode);
-            var login = await SharedServices.ServiceUtil.UserLogin(new UserLoginRequest { MobileNo = phone, DevicePlatform = "Android" });
-            Assert.Equal(200, login.StatusCode);
-            return new UserData { UserId = login.UserLoginData.Id, UserName = login.UserLoginData.UserName, MobileNo = phone };
-        }
+        static async Task<UserData> NewUser(string name) => (await Phone.NewUser(name)).User;
 
         [Fact]
         public async Task SignUpThenLoginFindsTheUserAndReturnsACode()
