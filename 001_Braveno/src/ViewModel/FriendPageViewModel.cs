@@ -224,6 +224,7 @@ namespace Braveno.ViewModel
         public ICommand UpdateNickNameCommand { get; set; }
         public ICommand OtherUserProfileCommand { get; set; }
         public ICommand EditFriendNickNameCommand { get; set; }
+        public ICommand AddFriendCommand { get; set; }
 
         private static readonly string[] GroupColors = { "#FF4242", "#FF7700", "#56EB91", "#15D0ED", "#C342FF" };
         int nickNameFriendId;
@@ -246,6 +247,7 @@ namespace Braveno.ViewModel
                 UpdateNickNameCommand = new Command(async () => { await UpdateNickName().ConfigureAwait(true); });
                 OtherUserProfileCommand = new Command(async param => { await OtherUserProfileClick(param).ConfigureAwait(true); });
                 EditFriendNickNameCommand = new Command(param => { EditFriendNickName(param); });
+                AddFriendCommand = new Command(async () => await Application.Current.MainPage.Navigation.PushAsync(new AddFriendPage()).ConfigureAwait(true));
             }
             catch (Exception ex)
             {
