@@ -64,7 +64,7 @@ namespace Braveno.Server
             Post<CheckPhoneNumberRequest>(app, APIHelper.APIEndPointIsPhoneNumberValidURL, (r, body) => new CheckPhoneResponse
             {
                 StatusCode = 200,
-                Data = FindByPhone(body?.MobileNo) != null
+                Data = FindByPhone(body?.MobileNo)?.IsActive == true
             });
             Get(app, APIHelper.APIEndPointDeleteAccountURL, DeleteAccount);
             Get(app, APIHelper.APIEndPointActiveDeactiveURL, r =>
@@ -343,12 +343,12 @@ namespace Braveno.Server
 
         static object SignUp(HttpRequest r, SignupRequest body)
         {
-            if (string.IsNullOrWhiteSpace(body.PhoneNumber) || string.IsNullOrWhiteSpace(body.UserName))
+            if (string.IsNullOrWhiteSpace(body.PhoneNumber) || (body.IsActive && string.IsNullOrWhiteSpace(body.UserName)))
             {
                 return new SignupResponse { CommonResponseModel = new CommonResponseModel { StatusCode = 400, Message = "Phone number and screen name are required" } };
             }
             var user = store.FindUser(body.UserId) ?? FindByPhone(body.PhoneNumber);
-            if (store.Users.Any(x => x != user && string.Equals(x.UserName, body.UserName, StringComparison.OrdinalIgnoreCase)))
+            if (!string.IsNullOrWhiteSpace(body.UserName) && store.Users.Any(x => x != user && string.Equals(x.UserName, body.UserName, StringComparison.OrdinalIgnoreCase)))
             {
                 return new SignupResponse { CommonResponseModel = new CommonResponseModel { StatusCode = 409, Message = "That screen name is already taken" } };
             }
@@ -380,7 +380,8 @@ namespace Braveno.Server
         static object Login(HttpRequest r, UserLoginRequest body)
         {
             var user = FindByPhone(body.MobileNo);
-            if (user == null || !user.IsActive)
+            // A sign-up in progress (inactive, phone number only) gets its code by login too, as the sign-up page asks for it.
+            if (user == null || (!user.IsActive && !string.IsNullOrEmpty(user.UserName)))
             {
                 return new LoginResponse { StatusCode = 404, Message = "This number is not registered, please sign up" };
             }
@@ -467,7 +468,7 @@ namespace Braveno.Server
                 shows = shows.Where(x => Contains(x.Name, searchKey));
             }
             var page = shows.OrderBy(x => x.Name).Skip(Math.Max(item, 0)).Take(ShowPageSize).ToList();
-            return new { StatusCode = 200, ShowDataList = page.Count == 0 ? null : page.Select(ToShowData).ToList() };
+            return new { StatusCode = page.Count == 0 ? 404 : 200, ShowDataList = page.Count == 0 ? null : page.Select(ToShowData).ToList() };
         }
 
         static object UploadWatchingList(HttpRequest r, WatchingListRequest body)
@@ -565,6 +566,9 @@ namespace Braveno.Server
                         EpisodeName = x.EpisodeName,
                         OverView = x.OverView,
                         IsGeneric = x.IsGeneric,
+                        IsSponsored = x.PromptHyperlink != null,
+                        HyperlinkText = x.HyperlinkText,
+                        PromptHyperlink = x.PromptHyperlink,
                         LikeCount = x.LikerIds.Count,
                         PromptLike = x.LikerIds.Contains(userId) ? 1 : 0,
                         CommentCount = store.CommentCount(x.Id),
@@ -641,15 +645,21 @@ namespace Braveno.Server
             int userId = Int(r, APIHelper.APIEndPointGetAllBuddyURL);
             bool bantrable = Str(r, APIHelper.ShowTypeKeepBantrableParam) == AppResource.KeepBantrableText;
             var mine = WatchListOf(userId).Where(x => IsBantrable(x) == bantrable).Select(x => x.Id).ToList();
+            // One row per friend and show both watch, as FriendPage groups them by ShowId.
             var buddies = store.FriendsOf(userId)
+                .SelectMany(x => WatchListOf(x.Id).Where(s => mine.Contains(s.Id)).Select(s => new { Friend = x, Show = s, Watched = store.Watched.FirstOrDefault(w => w.UserId == x.Id && w.ShowId == s.Id) }))
                 .Select(x => new
                 {
-                    UserId = x.Id,
-                    UserName = x.UserName,
-                    Nickname = store.NicknameOf(userId, x.Id),
-                    CommonShowCount = WatchListOf(x.Id).Count(s => mine.Contains(s.Id))
+                    UserId = x.Friend.Id,
+                    UserName = x.Friend.UserName,
+                    Nickname = store.NicknameOf(userId, x.Friend.Id) ?? x.Friend.UserName,
+                    StartWith = x.Friend.UserName.Substring(0, 1),
+                    SeasonEpisode = x.Watched == null ? "" : "S" + x.Watched.Season + " E" + x.Watched.Episode,
+                    ShowId = x.Show.Id,
+                    ShowName = x.Show.Name,
+                    PosterPath = x.Show.PosterPath
                 })
-                .OrderByDescending(x => x.CommonShowCount).ThenBy(x => x.UserName, StringComparer.OrdinalIgnoreCase).ToList();
+                .OrderBy(x => x.ShowName, StringComparer.OrdinalIgnoreCase).ThenBy(x => x.UserName, StringComparer.OrdinalIgnoreCase).ToList();
             return new { StatusCode = 200, Data = buddies };
         }
 
@@ -789,7 +799,7 @@ namespace Braveno.Server
                     season = prompt.Season,
                     rightEpisode = room.Episode,
                     rightSeason = room.Season,
-                    userName = room.Members.First(m => m.UserId == userId).UserName,
+                    userName = prompt.UserName,
                     episodeName = EpisodeOf(show, room.Season, room.Episode)?.EpisodeName
                 };
             }).ToList();

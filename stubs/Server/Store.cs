@@ -37,7 +37,7 @@ namespace Braveno.Server
                     return 0;
                 }
                 int age = DateTime.UtcNow.Year - birthDate.Year;
-                return DateTime.UtcNow.DayOfYear < birthDate.DayOfYear ? age - 1 : age;
+                return DateTime.UtcNow.Date < birthDate.AddYears(age) ? age - 1 : age;
             }
         }
     }
@@ -85,6 +85,8 @@ namespace Braveno.Server
     {
         public string PromptType { get; set; }
         public string Prompt { get; set; }
+        public string HyperlinkText { get; set; }
+        public string PromptHyperlink { get; set; }
     }
 
     public class Prompt
@@ -99,6 +101,8 @@ namespace Braveno.Server
         public string PromptType { get; set; }
         public string UserName { get; set; }
         public bool IsGeneric { get; set; }
+        public string HyperlinkText { get; set; }
+        public string PromptHyperlink { get; set; }
         public DateTime CreatedDate { get; set; }
         public List<int> LikerIds { get; } = new List<int>();
     }
@@ -244,6 +248,8 @@ namespace Braveno.Server
                                 PromptType = prompt.PromptType,
                                 UserName = "Braveno",
                                 IsGeneric = prompt.Prompt == null,
+                                HyperlinkText = prompt.HyperlinkText,
+                                PromptHyperlink = prompt.PromptHyperlink,
                                 CreatedDate = DateTime.UtcNow
                             });
                         }

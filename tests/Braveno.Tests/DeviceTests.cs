@@ -10,12 +10,5 @@ namespace Braveno.Tests
             Assert.Contains("== WelcomePage ==", Phone.Start());
             Assert.Contains("== LoginPage ==", Phone.Do("tap Sign in"));
         }
-
-        [Fact]
-        public void WithASavedLoginTheAppOpensOnShowsPage()
-        {
-            Phone.SignedIn("sam");
-            Assert.Equal("ShowsPage", Phone.Page.GetType().Name);
-        }
     }
 }

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.Runtime.CompilerServices;
 using System.Threading;
 using System.Threading.Tasks;
@@ -37,6 +38,10 @@ namespace Braveno.Tests
         /// <summary>Starts the app again without clearing the saved login, as a user who quit and came back.</summary>
         public static string Restart()
         {
+            // On the phone a new start is a new process: the app's in-memory flags start over.
+            CommonUtils.IsNotificationClick = false;
+            CommonUtils.IsNotificationClickFromNotificationPage = false;
+            CommonUtils.IsCommentPage = false;
             Launcher.Program.Start();
             return ConsoleScreen.Render();
         }
@@ -73,5 +78,12 @@ namespace Braveno.Tests
         public static string Do(string command) => ConsoleScreen.Execute(command);
 
         public static Page Page => ConsoleScreen.CurrentPage;
+
+        /// <summary>The one-time code the server last texted to a phone number (the SMS it prints), from the server's state.</summary>
+        public static string Sms(string phone)
+        {
+            string digits = new string(phone.Where(char.IsDigit).ToArray());
+            return ServerFixture.Store.Users.Last(u => new string((u.PhoneNumber ?? "").Where(char.IsDigit).ToArray()) == digits).Otp;
+        }
     }
 }

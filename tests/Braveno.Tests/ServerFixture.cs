@@ -14,6 +14,9 @@ namespace Braveno.Tests
         static WebApplication app;
         static string baseUrl;
 
+        /// <summary>The server's state (users, watch lists, ...), as the running server keeps it.</summary>
+        public static Store Store => (Store)app.Services.GetService(typeof(Store));
+
         public static string Start()
         {
             lock (gate)

@@ -101,6 +101,11 @@ namespace Braveno.Helper
 						if (IsUserLoggedIn == "true" && UserToken != null)
 						{
 							await SetValuesForUser(UserID, PhoneNumber, UserName);
+							if (ServiceChat.Instance.hubConnection == null)
+							{
+								ServiceChat.Instance.InitializeSignalR();
+								_ = ServiceChat.Instance.Connect();
+							}
 							await Xamarin.Essentials.MainThread.InvokeOnMainThreadAsync(new Action(() =>
 							{
 								Application.Current.MainPage = new NavigationPage(new Views.ShowsPage());
@@ -508,6 +513,11 @@ namespace Braveno.Helper
 				}
 				else
 				{
+					// Opened from the phone's notification, the new App has no page yet to stay on.
+					await Xamarin.Essentials.MainThread.InvokeOnMainThreadAsync(new Action(() =>
+					{
+						Application.Current.MainPage = Application.Current.MainPage ?? new NavigationPage(new Views.ShowsPage());
+					})).ConfigureAwait(false);
 					CommonUtils.DisplayAlert(AppResource.ChatRoomHasBeenDeletedYouWereInvitedForText);
 				}
 			}

@@ -293,6 +293,7 @@ namespace Braveno.ViewModel
                 if (chatRoomResponse.StatusCode == 200)
                 {
                     CommonUtils.RoomId = chatRoomResponse.RoomID;
+                    CommonUtils.RoomCount = chatRoomResponse.RoomCount;
 
                     try
                     {

@@ -388,7 +388,7 @@ namespace Braveno.ViewModel
         }
 
         /// <summary>
-        /// Records the tapped participant in shared state before opening the profile page.
+        /// Records the tapped participant in shared state and opens the options for them.
         /// </summary>
         public async void UserNameCommandClick(LeavePostChatSummaryModel leavePostChatSummaryData)
         {
@@ -406,7 +406,8 @@ namespace Braveno.ViewModel
                 // Marks that the profile is being opened from this summary and not from a comment
                 // page.
                 CommonUtils.IsCommentPage = false;
-                await Application.Current.MainPage.Navigation.PushAsync(new OtherUserProfilePage()).ConfigureAwait(false);
+                // The options (add friend, report user) open for the tapped participant.
+                IsUserOptionVisible = true;
             }
             catch (Exception ex)
             {

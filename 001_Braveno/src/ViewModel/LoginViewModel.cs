@@ -1019,7 +1019,6 @@ namespace Braveno.ViewModel
                 IsBusy = true;
 
                 UserLoginRequest request = new UserLoginRequest();
-                CommonUtils.UserDetails = new UserData();
                 var justNumbers = new string(this.MobileNumber
                     .ToCharArray()
                     .Where(Char.IsDigit)

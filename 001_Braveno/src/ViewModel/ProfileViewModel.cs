@@ -71,13 +71,19 @@ namespace Braveno.ViewModel
         public string BirthDate { get => birthDate; set { birthDate = value; OnPropertyChanged(nameof(BirthDate)); } }
 
         DateTime selectedBirthDate = DateTime.Today;
+        /// <summary>
+        /// The date picker's value; only a date the user picked (isPickerUsed) changes BirthDate.
+        /// </summary>
         public DateTime SelectedBirthDate
         {
             get => selectedBirthDate;
             set
             {
                 selectedBirthDate = value;
-                BirthDate = value.ToString("MM/dd/yyyy", CultureInfo.InvariantCulture);
+                if (isPickerUsed)
+                {
+                    BirthDate = value.ToString("MM/dd/yyyy", CultureInfo.InvariantCulture);
+                }
                 OnPropertyChanged(nameof(SelectedBirthDate));
             }
         }
@@ -87,12 +93,6 @@ namespace Braveno.ViewModel
 
         bool isProfileVisible;
         public bool IsProfileVisible { get => isProfileVisible; set { isProfileVisible = value; OnPropertyChanged(nameof(IsProfileVisible)); } }
-
-        bool isStateListVisible;
-        public bool IsStateListVisible { get => isStateListVisible; set { isStateListVisible = value; OnPropertyChanged(nameof(IsStateListVisible)); } }
-
-        bool isCountryListVisible;
-        public bool IsCountryListVisible { get => isCountryListVisible; set { isCountryListVisible = value; OnPropertyChanged(nameof(IsCountryListVisible)); } }
 
         bool isDeleteVisible;
         public bool IsDeleteVisible { get => isDeleteVisible; set { isDeleteVisible = value; OnPropertyChanged(nameof(IsDeleteVisible)); } }
@@ -150,8 +150,6 @@ namespace Braveno.ViewModel
         public ICommand DeleteTapCommand { get; set; }
         public ICommand CloseDeletePopUpCommand { get; set; }
         public ICommand DeleteAccountCommand { get; set; }
-        public ICommand SelectStateNameCommand { get; set; }
-        public ICommand SelectCountryNameCommand { get; set; }
         public ICommand SelectedStateCommand { get; set; }
         public ICommand SelectedGenderCommand { get; set; }
         public ICommand SelectedCountryCommand { get; set; }
@@ -181,8 +179,6 @@ namespace Braveno.ViewModel
                 DeleteTapCommand = new Command(() => IsDeleteVisible = true);
                 CloseDeletePopUpCommand = new Command(() => IsDeleteVisible = false);
                 DeleteAccountCommand = new Command(async () => await DeleteAccount().ConfigureAwait(true));
-                SelectStateNameCommand = new Command(() => IsStateListVisible = !IsStateListVisible);
-                SelectCountryNameCommand = new Command(() => IsCountryListVisible = !IsCountryListVisible);
                 SelectedStateCommand = new Command<StateData>(SelectedStateCommandClick);
                 SelectedGenderCommand = new Command<StateData>(SelectedGenderCommandClick);
                 SelectedCountryCommand = new Command<StateData>(SelectedCountryCommandClick);
@@ -314,6 +310,7 @@ namespace Braveno.ViewModel
                 DateTime date;
                 if (DateTime.TryParse(user.DateOfBirth, CultureInfo.InvariantCulture, DateTimeStyles.None, out date))
                 {
+                    BirthDate = date.ToString("MM/dd/yyyy", CultureInfo.InvariantCulture);
                     SelectedBirthDate = date;
                 }
                 var gender = GenderList.FirstOrDefault(x => x.name == user.Gender);
@@ -358,7 +355,6 @@ namespace Braveno.ViewModel
             }
             Location = stateData.name;
             stateId = Convert.ToInt32(stateData.StateId);
-            IsStateListVisible = false;
         }
 
         public void SelectedGenderCommandClick(StateData stateData)
@@ -380,7 +376,6 @@ namespace Braveno.ViewModel
             }
             Country = stateData.CountryName;
             CommonUtils.SelectedCountry = stateData.CountryName;
-            IsCountryListVisible = false;
         }
 
         /// <summary>

@@ -1253,6 +1253,7 @@ namespace Braveno.ViewModel
                                 // picture plus text plus link.
                                 if (item.IsSponsored)
                                 {
+                                    data.IsSponsored = true;
                                     data.HyperlinkText = item.HyperlinkText;
                                     data.Prompt = item.Prompt;
                                     data.IsPromptVisible = false;
@@ -1505,6 +1506,7 @@ namespace Braveno.ViewModel
                     if (chatRoomResponse.StatusCode == 200)
                     {
                         CommonUtils.RoomId = chatRoomResponse.RoomID;
+                        CommonUtils.RoomCount = chatRoomResponse.RoomCount;
                         try
                         {
                             // Reconnects on the UI thread before the state check below. A failed

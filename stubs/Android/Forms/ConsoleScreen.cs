@@ -318,6 +318,7 @@ namespace Xamarin.Forms.Platform.Android
             Enable(root);
             foreach (var page in root.Navigation.ModalStack)
                 Enable(page);
+            Carousels.Follow(leaf);
             if (root != shownRoot)
             {
                 var oldRoot = shownRoot;
@@ -588,7 +589,7 @@ namespace Xamarin.Forms.Platform.Android
                         return;
                     }
                 case WebView web:
-                    Add($"[web] {(web.Source as UrlWebViewSource)?.Url}", "web", indent);
+                    Add($"[web] {(web.Source as UrlWebViewSource)?.Url ?? ExportedRendererUrl(web)}", "web", indent);
                     return;
                 case ListView list:
                     WalkListView(list, indent);
@@ -596,6 +597,9 @@ namespace Xamarin.Forms.Platform.Android
                 case ItemsView items:
                     WalkItemsView(items, indent);
                     return;
+                case SwipeView swipeView:
+                    AddSwipeItems(swipeView, indent);
+                    break;
             }
             var inside = summarized;
             if (tap != null)
@@ -606,6 +610,23 @@ namespace Xamarin.Forms.Platform.Android
             }
             foreach (var child in Children(element).ToList())
                 Walk(child, indent, inside);
+        }
+
+        static readonly ConditionalWeakTable<WebView, WebViewRenderer> webRenderers = new ConditionalWeakTable<WebView, WebViewRenderer>();
+
+        // A web view whose app exports its own renderer shows the address that renderer loads, as the phone would.
+        static string ExportedRendererUrl(WebView web)
+        {
+            var export = AppDomain.CurrentDomain.GetAssemblies().SelectMany(a => a.GetCustomAttributes(typeof(ExportRendererAttribute), false).Cast<ExportRendererAttribute>())
+                .FirstOrDefault(x => x.Handler == web.GetType() && typeof(WebViewRenderer).IsAssignableFrom(x.Target));
+            if (export == null)
+                return null;
+            return webRenderers.GetValue(web, element =>
+            {
+                var renderer = (WebViewRenderer)Activator.CreateInstance(export.Target, Forms.Context);
+                renderer.SetElement(element);
+                return renderer;
+            }).Control?.Url;
         }
 
         static void Tap(View view)
@@ -707,7 +728,9 @@ namespace Xamarin.Forms.Platform.Android
                         if (!viewCell.View.IsVisible)
                             return;
                         var summary = Summary(viewCell.View);
-                        Add($"[item{(selected ? " *" : "")}] {summary}", summary, indent, tap);
+                        // A tap on the row also reaches the row view's own tap gesture, as a finger would.
+                        var rowTap = tap == null ? null : (Action)(() => { tap(); Tap(viewCell.View); });
+                        Add($"[item{(selected ? " *" : "")}] {summary}", summary, indent, rowTap);
                         foreach (var child in Children(viewCell.View).ToList())
                             Walk(child, indent + 1, true);
                         return;
@@ -792,10 +815,40 @@ namespace Xamarin.Forms.Platform.Android
             {
                 mark = " *";
             }
-            Add($"[item{mark}] {summary}", summary, indent, selectable ? () => TapItem(items, item, view) : (Action)null);
+            var line = Add($"[item{mark}] {summary}", summary, indent, selectable ? () => TapItem(items, item, view) : (Action)null);
+            if (selectable && (items is CarouselView || view?.GestureRecognizers.OfType<SwipeGestureRecognizer>().Any() == true))
+                line.Swipe = direction => SwipeItem(items, item, view, direction);
+            if (view is SwipeView rootSwipe)
+                AddSwipeItems(rootSwipe, indent + 1);
             if (view != null)
                 foreach (var child in Children(view).ToList())
                     Walk(child, indent + 1, true);
+        }
+
+        // A swipe view's items (revealed by a swipe on a phone) are listed as lines a tap invokes.
+        static void AddSwipeItems(SwipeView swipeView, int indent)
+        {
+            foreach (var swipeItem in new[] { swipeView.LeftItems, swipeView.RightItems, swipeView.TopItems, swipeView.BottomItems }.Where(x => x != null).SelectMany(x => x).OfType<SwipeItem>().Where(x => x.IsVisible))
+            {
+                var name = swipeItem.Text ?? ImageName(swipeItem.IconImageSource);
+                Add($"[swipe item] {name}", name, indent, () => swipeItem.OnInvoked());
+            }
+        }
+
+        // A swipe on an item goes to its own swipe gestures; a carousel without one moves to the next (left, up) or previous item.
+        static void SwipeItem(ItemsView items, object item, View view, SwipeDirection direction)
+        {
+            var swipes = view?.GestureRecognizers.OfType<SwipeGestureRecognizer>().Where(s => s.Direction.HasFlag(direction)).ToList();
+            if (swipes != null && swipes.Count > 0)
+            {
+                foreach (var swipe in swipes)
+                    swipe.SendSwiped(view, direction);
+            }
+            else if (items is CarouselView carousel)
+            {
+                var index = carousel.ItemsSource.Cast<object>().ToList().IndexOf(item);
+                Carousels.Show(carousel, direction == SwipeDirection.Left || direction == SwipeDirection.Up ? index + 1 : index - 1);
+            }
         }
 
         static void TapItem(ItemsView items, object item, View view)
@@ -811,13 +864,15 @@ namespace Xamarin.Forms.Platform.Android
             }
             else if (items is CarouselView carousel)
             {
-                carousel.SetValueFromRenderer(CarouselView.CurrentItemProperty, item);
-                var index = carousel.ItemsSource?.Cast<object>().ToList().IndexOf(item) ?? -1;
-                if (index >= 0)
-                    carousel.SetValueFromRenderer(CarouselView.PositionProperty, index);
+                Carousels.Show(carousel, carousel.ItemsSource?.Cast<object>().ToList().IndexOf(item) ?? -1);
             }
             if (view != null)
                 Tap(view);
+            // An item whose root is a button is clicked by the tap, as a finger would.
+            if (view is Button button && button.IsEnabled)
+                button.SendClicked();
+            else if (view is ImageButton imageButton && imageButton.IsEnabled)
+                imageButton.SendClicked();
         }
     }
 }

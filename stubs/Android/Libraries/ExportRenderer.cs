@@ -8,6 +8,12 @@ namespace Xamarin.Forms
     {
         public ExportRendererAttribute(Type handler, Type target) : base(handler, target)
         {
+            Handler = handler; // the view type
+            Target = target; // its renderer
         }
+
+        public Type Handler { get; }
+
+        public Type Target { get; }
     }
 }
