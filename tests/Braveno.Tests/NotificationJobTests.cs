@@ -16,18 +16,8 @@ using Xunit;
 namespace Braveno.Tests
 {
     /// <summary>Push notifications: delivered to MyFirebaseMessagingService, opened into MainActivity, routed by NotificationProcess; the notification list; the device token.</summary>
-    public class NotificationJobTests : IDisposable
+    public class NotificationJobTests
     {
-        // The flags a tapped notification leaves behind live as long as the process; each test starts as a fresh process would.
-        public void Dispose()
-        {
-            CommonUtils.IsNotificationClick = false;
-            CommonUtils.IsNotificationClickFromNotificationPage = false;
-            CommonUtils.NotificationTypeId = 0;
-            CommonUtils.IsUserOnChatScreen = false;
-            CommonUtils.IsUserOnCommentScreen = false;
-        }
-
         static void Push(int type, object promptAndRoomId, UserData to, string title = "Hello") =>
             Phone.Do($"push NotificationType={type} PromptAndRoomId={promptAndRoomId} UserId={to.UserId} UserName=someone title={title} body=Body");
 

@@ -8,6 +8,7 @@ using Braveno.APIServices.APIModel.RequestModel;
 using Braveno.APIServices.APIModel.ResponseModel;
 using Braveno.Helper;
 using Braveno.Services;
+using Braveno.Services.ServicesChat;
 using Braveno.Utility;
 using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
@@ -42,6 +43,12 @@ namespace Braveno.Tests
             CommonUtils.IsNotificationClick = false;
             CommonUtils.IsNotificationClickFromNotificationPage = false;
             CommonUtils.IsCommentPage = false;
+            CommonUtils.NotificationTypeId = 0;
+            CommonUtils.IsUserOnChatScreen = false;
+            CommonUtils.IsUserOnCommentScreen = false;
+            var hub = ServiceChat.Instance.hubConnection;
+            ServiceChat.Instance.hubConnection = null;
+            hub?.DisposeAsync().AsTask().Wait();
             Launcher.Program.Start();
             return ConsoleScreen.Render();
         }

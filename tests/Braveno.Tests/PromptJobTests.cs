@@ -28,19 +28,6 @@ namespace Braveno.Tests
             return Phone.Do("tap \"" + episode + "\"");
         }
 
-        /// <summary>
-        /// A launch from the app's icon in a fresh process: not from a notification an earlier test opened, and without the
-        /// hub connection an earlier test's user made (the start makes one for the user signed in).
-        /// </summary>
-        static Braveno.APIServices.APIModel.ResponseModel.UserData SignedIn(string name)
-        {
-            CommonUtils.IsNotificationClick = false;
-            var old = Braveno.Services.ServicesChat.ServiceChat.Instance.hubConnection;
-            Braveno.Services.ServicesChat.ServiceChat.Instance.hubConnection = null;
-            old?.DisposeAsync().AsTask().Wait();
-            return Phone.SignedIn(name);
-        }
-
         /// <summary>The home page once its rows have come from the server.</summary>
         static string Home() => Wait(s => s.Contains("[item] Desert Law"));
 
@@ -79,7 +66,7 @@ namespace Braveno.Tests
         [Fact]
         public void HomeShowsTheServersRowsAndTheTabBarSwitchesPages()
         {
-            var me = SignedIn("hana");
+            var me = Phone.SignedIn("hana");
             ServerFixture.Store.WatchList.Add((me.UserId, 2));
             Phone.Restart();
             var home = Wait(s => s.Contains("[item] Desert Law") && s.IndexOf("posters/quiet-orbit.jpg") < s.IndexOf(AppResource.BravenoStaffPicksText));
@@ -97,7 +84,7 @@ namespace Braveno.Tests
         [Fact]
         public void ChoosingAnEpisodeRecordsItAndOpensItsDeck()
         {
-            var me = SignedIn("ivo");
+            var me = Phone.SignedIn("ivo");
             Home();
             Assert.Contains("Harbor Lights", Phone.Do("tap harbor-lights.jpg"));
             var seasons = Phone.Do("tap HaveNotFinished");
@@ -112,7 +99,7 @@ namespace Braveno.Tests
         [Fact]
         public void AllCaughtUpOpensTheLatestEpisodesDeck()
         {
-            var me = SignedIn("jun");
+            var me = Phone.SignedIn("jun");
             Home();
             Phone.Do("tap harbor-lights.jpg");
             var deck = Phone.Do("tap AllCaughtUp");
@@ -123,7 +110,7 @@ namespace Braveno.Tests
         [Fact]
         public async Task TheDeckMovesBetweenPromptsAndLikesShowLiveForBothUsers()
         {
-            var me = SignedIn("kai");
+            var me = Phone.SignedIn("kai");
             var (otherId, hub) = await OtherPhone("lea");
             await using var _ = hub;
             var deck = OpenDeck();
@@ -144,7 +131,7 @@ namespace Braveno.Tests
         [Fact]
         public void ASponsoredPromptSharesTheInviteAndOpensItsLink()
         {
-            SignedIn("mia");
+            Phone.SignedIn("mia");
             OpenDeck();
             Phone.Do("tap \"Invite your friends\"");
             Assert.Equal(AppResource.InvitationText, Xamarin.Essentials.Share.LastRequest?.Text);
@@ -155,7 +142,7 @@ namespace Braveno.Tests
         [Fact]
         public void ARightSwipeOnAPromptOpensItsLiveRoom()
         {
-            var me = SignedIn("ned");
+            var me = Phone.SignedIn("ned");
             OpenDeck();
             Phone.Do("tap RightArrow");
             var screen = Wait(s => s.Contains("== ChatRoomPage =="), "swipe \"After\" right");
@@ -170,7 +157,7 @@ namespace Braveno.Tests
         [InlineData(false)]
         public void TheChatButtonFollowsTheRoomStatus(bool promptGone)
         {
-            var me = SignedIn("ora");
+            var me = Phone.SignedIn("ora");
             OpenDeck();
             if (promptGone)
             {
@@ -204,7 +191,7 @@ namespace Braveno.Tests
         [Fact]
         public void TheDeckStopsAtItsFirstPromptAndEndsOnTheCreateCard()
         {
-            SignedIn("pia");
+            Phone.SignedIn("pia");
             OpenDeck();
             Assert.Contains("[item *] Braveno | What did you make", Phone.Do("tap LeftArrow"));
             string screen = null;
@@ -218,7 +205,7 @@ namespace Braveno.Tests
         [Fact]
         public async Task CommentsListAddLikeAndOpenTheCommentersProfile()
         {
-            var me = SignedIn("quin");
+            var me = Phone.SignedIn("quin");
             var (otherId, hub) = await OtherPhone("rex");
             await using var _ = hub;
             OpenDeck();
@@ -246,7 +233,7 @@ namespace Braveno.Tests
         [InlineData(false)]
         public void FlaggedTextIsRefused(bool comment)
         {
-            var me = SignedIn("sol");
+            var me = Phone.SignedIn("sol");
             OpenDeck();
             int comments = ServerFixture.Store.Comments.Count, prompts = ServerFixture.Store.Prompts.Count;
             string screen;
@@ -274,7 +261,7 @@ namespace Braveno.Tests
         [Fact]
         public void ANewPromptIsCreatedAndShowsInItsEpisodesDeck()
         {
-            var me = SignedIn("tom");
+            var me = Phone.SignedIn("tom");
             OpenDeck();
             Assert.Contains("== SelectShowToCreatePromptPage ==", Phone.Do("tap \"" + AppResource.CreatePromptText + "\""));
             Assert.Contains("harbor-lights.jpg", Phone.Do("type \"Search TV shows\" harb"));

@@ -10,6 +10,8 @@ namespace Braveno.Views
     {
         private sealed partial class f
         {
+            internal object[] parentValues;
+
             /// <summary>
             /// Builds one friends-list row in code: a badge with initials, the nickname, an expand
             /// arrow and a 1-unit divider below. Returns the cell as object so it can serve as a

@@ -6,11 +6,12 @@ using Xamarin.Forms.Xaml;
 
 namespace Braveno.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class FriendPage : ContentPage
     {
         private sealed partial class i
         {
+            internal object[] parentValues;
+
             /// <summary>
             /// Builds one list row; each call returns a fresh cell and view tree, so no controls
             /// are shared between rows.

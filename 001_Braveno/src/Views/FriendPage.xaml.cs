@@ -14,6 +14,8 @@ namespace Braveno.Views
         public FriendPage()
         {
             InitializeComponent();
+            friendData.ItemTemplate = new DataTemplate(() => new f { parentValues = new object[] { this } }.LoadDataTemplate());
+            sortedFriendData.ItemTemplate = new DataTemplate(() => new i { parentValues = new object[] { this } }.LoadDataTemplate());
             sortedFriendData.GroupHeaderTemplate = CreateFriendItemTemplate();
             searchedList.ItemTemplate = CreateSearchedFriendTemplate();
         }

@@ -4,6 +4,8 @@ using Xamarin.Forms;
 namespace Braveno.Views.ProfileSection {
     public partial class UserPersonalInfoPage : ContentPage {
         private sealed partial class ch {
+            internal object[] parentValues;
+
             /// <summary>
             /// Builds one list row: country label and radio image side by side, then a 1-unit
             /// separator.

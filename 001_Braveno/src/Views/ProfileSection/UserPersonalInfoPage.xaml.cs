@@ -15,6 +15,7 @@ namespace Braveno.Views.ProfileSection
             InitializeComponent();
             stateList.ItemTemplate = CreateStateItemTemplate();
             genderList.ItemTemplate = new DataTemplate(new GenderCellTemplate { root = this }.LoadDataTemplate);
+            countryList.ItemTemplate = new DataTemplate(() => new ch { parentValues = new object[] { this } }.LoadDataTemplate());
             vm.GetPersonalInfo();
         }
 
