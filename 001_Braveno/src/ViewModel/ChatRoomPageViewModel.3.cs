@@ -17,7 +17,6 @@ using Xamarin.Essentials;
 using Braveno.Services.ServicesChat;
 using Braveno.AppLog;
 using Braveno.Views.ChatSection;
-using Xamarin.CommunityToolkit.UI.Views;
 using Microsoft.AppCenter.Analytics;
 #endregion
 

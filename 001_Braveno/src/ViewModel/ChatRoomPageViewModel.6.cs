@@ -3,7 +3,6 @@ using System.Runtime.CompilerServices;
 using Braveno.Helper;
 using Braveno.Models;
 using Braveno.Utility;
-using FFImageLoading.Transformations;
 using Xamarin.CommunityToolkit.ObjectModel;
 using Xamarin.Essentials;
 using Xamarin.Forms;

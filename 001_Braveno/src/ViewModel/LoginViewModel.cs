@@ -7,7 +7,6 @@ using System.Threading.Tasks;
 using System.Windows.Input;
 using Xamarin.Essentials;
 using Xamarin.Forms;
-using Xamarin.CommunityToolkit.Extensions;
 using Braveno.Interfaces;
 using Braveno.Services.ServicesChat;
 using static Braveno.Services.SharedServices;

@@ -3,7 +3,6 @@ using Braveno.Interfaces;
 using Braveno.ViewModel;
 using Xamarin.CommunityToolkit.Behaviors;
 using Xamarin.CommunityToolkit.Behaviors.Internals;
-using Xamarin.CommunityToolkit.UI.Views.Options;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;

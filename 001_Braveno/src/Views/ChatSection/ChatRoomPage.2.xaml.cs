@@ -6,7 +6,6 @@ using Braveno.Controls;
 using Braveno.Models;
 using Braveno.ViewModel;
 
-using FFImageLoading.Transformations;
 
 using Microsoft.AspNetCore.SignalR.Client;
 
@@ -14,7 +13,6 @@ using Newtonsoft.Json;
 
 
 using Xamarin.CommunityToolkit.Effects;
-using Xamarin.CommunityToolkit.UI.Views;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 

@@ -1,8 +1,6 @@
 using Braveno.AppLog;
 using Braveno.ViewModel;
 using System;
-using Xamarin.CommunityToolkit.Extensions;
-using Xamarin.CommunityToolkit.UI.Views;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
