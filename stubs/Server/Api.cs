@@ -769,7 +769,7 @@ namespace Braveno.Server
         static object PostChatSummary(HttpRequest r)
         {
             int userId = Int(r, APIHelper.APIEndPointGetPostChatSummeryURL);
-            var rooms = store.Rooms.Where(x => x.Members.Any(m => m.UserId == userId)).OrderByDescending(x => x.Id).ToList();
+            var rooms = store.Rooms.Where(x => x.ActiveMembers.Any(m => m.UserId == userId)).OrderByDescending(x => x.Id).ToList();
             var data = rooms.Select(room =>
             {
                 var prompt = store.FindPrompt(room.PromptId);

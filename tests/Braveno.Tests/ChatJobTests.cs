@@ -283,6 +283,7 @@ namespace Braveno.Tests
             Phone.Do("tap YesLeaveButtonIcon");
             WaitFor(() => !ServerFixture.Store.FindRoom(bo.RoomId).ActiveMembers.Any(m => m.UserId == me.UserId));
             Assert.DoesNotContain(ServerFixture.Store.FindRoom(bo.RoomId).ActiveMembers, m => m.UserId == me.UserId);
+            Assert.Contains(AppResource.NoMessagesText, Wait(s => s.Contains(AppResource.NoMessagesText)));
             // The tab bar remembers its tab across starts: back to Home, as the other tests start.
             Phone.Do("tap HOME");
         }

@@ -318,5 +318,30 @@ namespace Braveno.Tests
             Assert.Equal(graph.Select(x => x.Percentage).OrderByDescending(x => x), graph.Select(x => x.Percentage));
             Assert.True(graph[0].FrameWidth > graph[4].FrameWidth);
         }
+
+        // Rule: a profile hands its genre graph to the page full, each genre once (the page lays the list out on the main thread).
+        [Fact]
+        public void TheGenreGraphIsHandedToThePageFull()
+        {
+            var me = SignedIn();
+            var (bob, _) = Phone.NewUser("Bo").GetAwaiter().GetResult();
+            Watches(me.UserId, "Harbor Lights");
+            Watches(bob.UserId, "Harbor Lights");
+            CommonUtils.OtherUserId = bob.UserId;
+            var handed = new System.Collections.Concurrent.ConcurrentQueue<string>();
+            Forms.RunOnMainThread(() =>
+            {
+                var other = new OtherUserProfilePageViewModel();
+                other.PropertyChanged += (s, e) => { if (e.PropertyName == nameof(other.ProfileGraphList)) handed.Enqueue("other " + other.ProfileGraphList.Count); };
+                var mine = new ProfileViewModel();
+                mine.PropertyChanged += (s, e) => { if (e.PropertyName == nameof(mine.ProfileGraphList)) handed.Enqueue("mine " + mine.ProfileGraphList.Count); };
+                mine.GetUserProfileData();
+                return mine;
+            });
+            for (int i = 0; i < 50 && handed.Count < 2; i++)
+                System.Threading.Thread.Sleep(100);
+            Forms.WaitIdle();
+            Assert.Equal(new[] { "mine 2", "other 2" }, handed.OrderBy(x => x));
+        }
     }
 }

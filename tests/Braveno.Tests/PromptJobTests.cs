@@ -86,7 +86,9 @@ namespace Braveno.Tests
         {
             var me = Phone.SignedIn("ivo");
             Home();
-            Assert.Contains("Harbor Lights", Phone.Do("tap harbor-lights.jpg"));
+            var watched = Phone.Do("tap harbor-lights.jpg");
+            Assert.Contains("Harbor Lights", watched);
+            Assert.Contains("2 " + AppResource.SeasonsText, watched);
             var seasons = Phone.Do("tap HaveNotFinished");
             Assert.Contains("[item] Season 2", seasons);
             Assert.Contains("[item] Episode 3 | Low Tide", Phone.Do("tap \"Season 1\""));

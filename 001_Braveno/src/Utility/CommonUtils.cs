@@ -557,6 +557,56 @@ namespace Braveno.Utility
             return generation;
         }
 
+        /// <summary>
+        /// Get the age group a profile shows for an age.
+        /// </summary>
+        /// <param name="age">Age in years.</param>
+        /// <returns>Return age group string.</returns>
+        public static string GetAgeGroup(int age)
+        {
+            // Ages are mapped to bracket labels by decade. Any age below 18, or of 100 and
+            // above, falls through to the last label.
+            return age >= 18 && age <= 19 ? AppResource.TeensText :
+            age >= 20 && age <= 29 ? AppResource.Text20s :
+            age >= 30 && age <= 39 ? AppResource.Text30s :
+            age >= 40 && age <= 49 ? AppResource.Text40s :
+            age >= 50 && age <= 59 ? AppResource.Text50s :
+            age >= 50 && age <= 69 ? AppResource.Text60s :
+            age >= 70 && age <= 79 ? AppResource.Text70s :
+            age >= 80 && age <= 89 ? AppResource.Text80s :
+            age >= 90 && age <= 99 ? AppResource.Text90s :
+            AppResource.Text100s;
+        }
+
+
+        /// <summary>
+        /// The states a user can choose, in the order of their ids (the first is 1), which
+        /// GetStateRegion takes; and the genders.
+        /// </summary>
+        public static readonly string[] StateNames =
+        {
+            "Arizona", "Colorado", "Idaho", "Montana", "Nevada", "New Mexico", "Utah", "Wyoming", "California", "Oregon", "Washington",
+            "Illinois", "Indiana", "Michigan", "Ohio", "Wisconsin", "Iowa", "Kansas", "Minnesota", "Missouri", "Nebraska", "North Dakota", "South Dakota",
+            "Connecticut", "Maine", "Massachusetts", "New Hampshire", "Rhode Island", "Vermont", "New Jersey", "New York", "Pennsylvania",
+            "Delaware", "Florida", "Georgia", "Maryland", "North Carolina", "South Carolina", "Virginia", "West Virginia",
+            "Alabama", "Kentucky", "Mississippi", "Tennessee", "Arkansas", "Louisiana", "Oklahoma", "Texas",
+            "District of Columbia", "Alaska", "Hawaii"
+        };
+        public static readonly string[] GenderNames = { "Male", "Female", "Other" };
+
+        /// <summary>
+        /// Marks the chosen row of a state, gender or country list: its radio checked and its text
+        /// blue, the other rows unchecked and black.
+        /// </summary>
+        public static void SelectRadioRow(IEnumerable<StateData> list, StateData selected)
+        {
+            foreach (var item in list)
+            {
+                item.SelectedStateTextColor = item == selected ? Color.FromHex("#15D0ED") : Color.FromHex("#000000");
+                item.SelectedGenderTextColor = item.SelectedStateTextColor;
+                item.RadioImage = item == selected ? "RadioChecked.png" : AppResource.Radio1Text;
+            }
+        }
 
         ///<summary>
         /// Get state region.

@@ -118,10 +118,9 @@ namespace Braveno.ViewModel
                 // 0.
                 CommonUtils.TotalEpisodeTemp = 0;
                 CommonUtils.TotalSeasonTemp = 0;
-                // ShowDetails is async void and is not awaited. HowMuchWatchedShow runs as soon as
-                // ShowDetails reaches its first await, not after the lookup completes.
+                // ShowDetails is async void and is not awaited; it builds the header labels
+                // (HowMuchWatchedShow) once the show lookup has filled the counts.
                 ShowDetails();
-                HowMuchWatchedShow();
             }
             catch (Exception e)
             {
@@ -267,6 +266,7 @@ namespace Braveno.ViewModel
                     // episode sent as "caught up".
                     CommonUtils.EpisodeName = response.Data.GetAllDeatils.EpisodeDTO.LastOrDefault().EpisodeName;
                 }
+                HowMuchWatchedShow();
                 CommonUtils.SeasonListTemp = new System.Collections.ObjectModel.ObservableCollection<SeasonEpisodeModel>();
                 // Builds one selectable entry per season, 1 through TotalSeasonTemp. For 3 seasons
                 // that gives ids 1, 2 and 3 with SeasonText followed by the number. When the count

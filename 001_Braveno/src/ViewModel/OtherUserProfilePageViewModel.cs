@@ -649,18 +649,7 @@ namespace Braveno.ViewModel
                     // The field is cleared before it is reassigned, so a change notification fires
                     // even when the bracket text is the same as before.
                     AvarageAge = string.Empty;
-                    // Ages are mapped to bracket labels by decade. Any age below 18, or of 100 and
-                    // above, falls through to the last label.
-                    AvarageAge = Age >= 18 && Age <= 19 ? AppResource.TeensText :
-                    Age >= 20 && Age <= 29 ? AppResource.Text20s :
-                    Age >= 30 && Age <= 39 ? AppResource.Text30s :
-                    Age >= 40 && Age <= 49 ? AppResource.Text40s :
-                    Age >= 50 && Age <= 59 ? AppResource.Text50s :
-                    Age >= 50 && Age <= 69 ? AppResource.Text60s :
-                    Age >= 70 && Age <= 79 ? AppResource.Text70s :
-                    Age >= 80 && Age <= 89 ? AppResource.Text80s :
-                    Age >= 90 && Age <= 99 ? AppResource.Text90s :
-                    AppResource.Text100s;
+                    AvarageAge = CommonUtils.GetAgeGroup(Age);
                     isPickerUsed = false;
                     // Friendship is only checked after the profile loads with status 200. The two
                     // labels are set as opposites, so exactly one of them is visible.
@@ -706,7 +695,7 @@ namespace Braveno.ViewModel
                 var responseModel = await MessageAndProfileServiceUtil.GetGenrePercentage(CommonUtils.OtherUserId).ConfigureAwait(false);
                 if (responseModel != null && responseModel.StatusCode == 200)
                 {
-                    ProfileGraphList = new ObservableCollection<ProfileGraphModel>();
+                    var graphList = new ObservableCollection<ProfileGraphModel>();
                     var mainDisplayInfo = DeviceDisplay.MainDisplayInfo;
                     // This converts pixels to device-independent units, so the bar widths match
                     // the layout units Xamarin.Forms uses rather than raw screen pixels.
@@ -778,11 +767,14 @@ namespace Braveno.ViewModel
                         genereModel.TopLeft = 0;
                         genereModel.BottomLeft =0;
                         genereModel.BottomRIght = 30;
-                        ProfileGraphList.Add(genereModel);
+                        graphList.Add(genereModel);
                     }
                     // The count is reset here so a later pass over new data starts again at case 1
                     // and rebuilds the scale from that data's top genre.
                     count = 0;
+                    // The page gets the list once it is full: it lays the list out on the main
+                    // thread while this runs off it.
+                    ProfileGraphList = graphList;
                     // Each bar row is given 45 units of height, so three genres yield 135. The
                     // else branch keeps one row's height even when there is no data.
                     CollectionViewHeight = ProfileGraphList.Count * 45;

@@ -27,16 +27,6 @@ namespace Braveno.ViewModel
     /// </summary>
     public class ProfileViewModel : BaseViewModel
     {
-        private static readonly string[] StateNames =
-        {
-            "Arizona", "Colorado", "Idaho", "Montana", "Nevada", "New Mexico", "Utah", "Wyoming", "California", "Oregon", "Washington",
-            "Illinois", "Indiana", "Michigan", "Ohio", "Wisconsin", "Iowa", "Kansas", "Minnesota", "Missouri", "Nebraska", "North Dakota", "South Dakota",
-            "Connecticut", "Maine", "Massachusetts", "New Hampshire", "Rhode Island", "Vermont", "New Jersey", "New York", "Pennsylvania",
-            "Delaware", "Florida", "Georgia", "Maryland", "North Carolina", "South Carolina", "Virginia", "West Virginia",
-            "Alabama", "Kentucky", "Mississippi", "Tennessee", "Arkansas", "Louisiana", "Oklahoma", "Texas",
-            "District of Columbia", "Alaska", "Hawaii"
-        };
-        private static readonly string[] GenderNames = { "Male", "Female", "Other" };
         private static readonly string[] GraphColors = { "#FF4242", "#FF7700", "#56EB91", "#15D0ED", "#C342FF" };
 
         public bool isPickerUsed;
@@ -159,8 +149,8 @@ namespace Braveno.ViewModel
         {
             try
             {
-                StatesList = new ObservableCollection<StateData>(StateNames.Select((name, index) => new StateData { name = name, StateId = (index + 1).ToString(), RadioImage = AppResource.Radio1Text, ImageHeight = 12 }));
-                GenderList = new ObservableCollection<StateData>(GenderNames.Select(name => new StateData { name = name, RadioImage = AppResource.Radio1Text, ImageHeight = 12, IsSeparatorLineVisible = true }));
+                StatesList = new ObservableCollection<StateData>(CommonUtils.StateNames.Select((name, index) => new StateData { name = name, StateId = (index + 1).ToString(), RadioImage = AppResource.Radio1Text, ImageHeight = 12 }));
+                GenderList = new ObservableCollection<StateData>(CommonUtils.GenderNames.Select(name => new StateData { name = name, RadioImage = AppResource.Radio1Text, ImageHeight = 12, IsSeparatorLineVisible = true }));
                 CountryList = new ObservableCollection<StateData>();
                 YourWatchlistData = new ObservableCollection<SearchData>();
                 ProfileGraphList = new ObservableCollection<ProfileGraphModel>();
@@ -225,17 +215,7 @@ namespace Braveno.ViewModel
                 Country = details.Country;
                 Location = details.Country == null ? "Not Selected" : details.Country.Contains("United States") ? details.Location : details.Country;
                 LocationText = details.Country == null || !details.Country.Contains("United States") ? "Country: " : "State: ";
-                int age = details.Age;
-                AvarageAge = age >= 18 && age <= 19 ? AppResource.TeensText :
-                    age >= 20 && age <= 29 ? AppResource.Text20s :
-                    age >= 30 && age <= 39 ? AppResource.Text30s :
-                    age >= 40 && age <= 49 ? AppResource.Text40s :
-                    age >= 50 && age <= 59 ? AppResource.Text50s :
-                    age >= 60 && age <= 69 ? AppResource.Text60s :
-                    age >= 70 && age <= 79 ? AppResource.Text70s :
-                    age >= 80 && age <= 89 ? AppResource.Text80s :
-                    age >= 90 && age <= 99 ? AppResource.Text90s :
-                    AppResource.Text100s;
+                AvarageAge = CommonUtils.GetAgeGroup(details.Age);
             }
         }
 
@@ -245,7 +225,7 @@ namespace Braveno.ViewModel
         /// </summary>
         private async Task LoadGenreGraph()
         {
-            ProfileGraphList = new ObservableCollection<ProfileGraphModel>();
+            var graphList = new ObservableCollection<ProfileGraphModel>();
             var responseModel = await MessageAndProfileServiceUtil.GetGenrePercentage(CommonUtils.UserDetails.UserId).ConfigureAwait(true);
             if (responseModel != null && responseModel.StatusCode == 200 && responseModel.Data != null)
             {
@@ -254,7 +234,7 @@ namespace Braveno.ViewModel
                 var genres = responseModel.Data.OrderByDescending(x => x.GenrePercentage).Take(5).ToList();
                 for (int i = 0; i < genres.Count; i++)
                 {
-                    ProfileGraphList.Add(new ProfileGraphModel
+                    graphList.Add(new ProfileGraphModel
                     {
                         ShowType = genres[i].Genre,
                         ShowPercentage = genres[i].GenrePercentage.ToString() + "%",
@@ -267,6 +247,7 @@ namespace Braveno.ViewModel
                     });
                 }
             }
+            ProfileGraphList = graphList;
             CollectionViewHeight = ProfileGraphList.Count == 0 ? 45 : ProfileGraphList.Count * 45;
             var top = ProfileGraphList.FirstOrDefault();
             IsProfileVisible = top != null;
@@ -348,32 +329,20 @@ namespace Braveno.ViewModel
 
         public void SelectedStateCommandClick(StateData stateData)
         {
-            foreach (var item in StatesList)
-            {
-                item.SelectedStateTextColor = item == stateData ? Color.FromHex("#15D0ED") : Color.FromHex("#000000");
-                item.RadioImage = item == stateData ? "RadioChecked.png" : AppResource.Radio1Text;
-            }
+            CommonUtils.SelectRadioRow(StatesList, stateData);
             Location = stateData.name;
             stateId = Convert.ToInt32(stateData.StateId);
         }
 
         public void SelectedGenderCommandClick(StateData stateData)
         {
-            foreach (var item in GenderList)
-            {
-                item.SelectedGenderTextColor = item == stateData ? Color.FromHex("#15D0ED") : Color.FromHex("#000000");
-                item.RadioImage = item == stateData ? "RadioChecked.png" : AppResource.Radio1Text;
-            }
+            CommonUtils.SelectRadioRow(GenderList, stateData);
             Gender = stateData.name;
         }
 
         public void SelectedCountryCommandClick(StateData stateData)
         {
-            foreach (var item in CountryList)
-            {
-                item.SelectedGenderTextColor = item == stateData ? Color.FromHex("#15D0ED") : Color.FromHex("#000000");
-                item.RadioImage = item == stateData ? "RadioChecked.png" : AppResource.Radio1Text;
-            }
+            CommonUtils.SelectRadioRow(CountryList, stateData);
             Country = stateData.CountryName;
             CommonUtils.SelectedCountry = stateData.CountryName;
         }

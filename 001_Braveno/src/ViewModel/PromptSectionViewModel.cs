@@ -232,18 +232,7 @@ namespace Braveno.ViewModel
                     return;
                 SelectedSeason = season;
                 IsBusy = true;
-                var response = await MessageAndProfileServiceUtil.GetShowDetailsByShowIdAndSeason(CommonUtils.SelectedShowData.ShowId, season.Id.ToString()).ConfigureAwait(true);
-                var episodes = new ObservableCollection<SeasonEpisodeModel>();
-                if (response?.Data?.GetAllDeatils?.EpisodeDTO != null)
-                {
-                    var number = 0;
-                    foreach (var episode in response.Data.GetAllDeatils.EpisodeDTO.Where(x => x.Season == season.Id.ToString()))
-                    {
-                        number++;
-                        episodes.Add(new SeasonEpisodeModel { Id = number, Name = AppResource.Episodetext + number, EpisodeName = episode.EpisodeName, RadioImage = AppResource.Radio1Text });
-                    }
-                }
-                EpisodeList = episodes;
+                EpisodeList = await SelectSeasonAndEpisodeViewModel.GetEpisodeList(season).ConfigureAwait(true);
             }
             catch (Exception ex)
             {

@@ -9,6 +9,7 @@ using Braveno.Views;
 using System;
 using System.Collections.ObjectModel;
 using System.Linq;
+using System.Threading.Tasks;
 using System.Windows.Input;
 using Xamarin.Forms;
 
@@ -96,25 +97,7 @@ namespace Braveno.ViewModel
                     item.SelectedSeasonTextColor = item == season ? Color.FromHex("#15D0ED") : Color.Black;
                 }
                 IsBusy = true;
-                var response = await MessageAndProfileServiceUtil.GetShowDetailsByShowIdAndSeason(CommonUtils.SelectedShowData.ShowId, season.Id.ToString()).ConfigureAwait(true);
-                var episodes = new ObservableCollection<SeasonEpisodeModel>();
-                if (response?.Data?.GetAllDeatils?.EpisodeDTO != null)
-                {
-                    var number = 0;
-                    foreach (var episode in response.Data.GetAllDeatils.EpisodeDTO.Where(x => x.Season == season.Id.ToString()))
-                    {
-                        number++;
-                        episodes.Add(new SeasonEpisodeModel
-                        {
-                            Id = number,
-                            Name = AppResource.Episodetext + number,
-                            EpisodeName = episode.EpisodeName,
-                            RadioImage = AppResource.Radio1Text,
-                            SelectedEpisodeTextColor = Color.Black
-                        });
-                    }
-                }
-                EpisodeList = episodes;
+                EpisodeList = await GetEpisodeList(season).ConfigureAwait(true);
             }
             catch (Exception ex)
             {
@@ -124,6 +107,32 @@ namespace Braveno.ViewModel
             {
                 IsBusy = false;
             }
+        }
+
+        /// <summary>
+        /// The episodes of a season of the chosen show, from the server, numbered from 1.
+        /// </summary>
+        public static async Task<ObservableCollection<SeasonEpisodeModel>> GetEpisodeList(SeasonEpisodeModel season)
+        {
+            var response = await MessageAndProfileServiceUtil.GetShowDetailsByShowIdAndSeason(CommonUtils.SelectedShowData.ShowId, season.Id.ToString()).ConfigureAwait(true);
+            var episodes = new ObservableCollection<SeasonEpisodeModel>();
+            if (response?.Data?.GetAllDeatils?.EpisodeDTO != null)
+            {
+                var number = 0;
+                foreach (var episode in response.Data.GetAllDeatils.EpisodeDTO.Where(x => x.Season == season.Id.ToString()))
+                {
+                    number++;
+                    episodes.Add(new SeasonEpisodeModel
+                    {
+                        Id = number,
+                        Name = AppResource.Episodetext + number,
+                        EpisodeName = episode.EpisodeName,
+                        RadioImage = AppResource.Radio1Text,
+                        SelectedEpisodeTextColor = Color.Black
+                    });
+                }
+            }
+            return episodes;
         }
 
         /// <summary>

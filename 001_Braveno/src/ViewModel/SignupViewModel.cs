@@ -23,16 +23,6 @@ namespace Braveno.ViewModel
         public Amplitude amplitude = new Amplitude("");
 
         #region DataMember
-        private static readonly string[] StateNames =
-        {
-            "Arizona", "Colorado", "Idaho", "Montana", "Nevada", "New Mexico", "Utah", "Wyoming", "California", "Oregon", "Washington",
-            "Illinois", "Indiana", "Michigan", "Ohio", "Wisconsin", "Iowa", "Kansas", "Minnesota", "Missouri", "Nebraska", "North Dakota", "South Dakota",
-            "Connecticut", "Maine", "Massachusetts", "New Hampshire", "Rhode Island", "Vermont", "New Jersey", "New York", "Pennsylvania",
-            "Delaware", "Florida", "Georgia", "Maryland", "North Carolina", "South Carolina", "Virginia", "West Virginia",
-            "Alabama", "Kentucky", "Mississippi", "Tennessee", "Arkansas", "Louisiana", "Oklahoma", "Texas",
-            "District of Columbia", "Alaska", "Hawaii"
-        };
-        private static readonly string[] GenderNames = { "Male", "Female", "Other" };
 
         private string phoneNumber;
         private string emailEntryText;
@@ -99,8 +89,8 @@ namespace Braveno.ViewModel
                 ScreenNameEntryBorderColor = Color.LightGray;
                 GradientFirstColor = Color.FromHex("#d4fcf4");
                 GradientSecondColor = Color.FromHex("#e4fcdc");
-                StateList = new ObservableCollection<StateData>(StateNames.Select((name, index) => new StateData { name = name, StateId = (index + 1).ToString(), RadioImage = AppResource.Radio1Text, ImageHeight = 12 }));
-                GenderList = new ObservableCollection<StateData>(GenderNames.Select(name => new StateData { name = name, RadioImage = AppResource.Radio1Text, ImageHeight = 12 }));
+                StateList = new ObservableCollection<StateData>(CommonUtils.StateNames.Select((name, index) => new StateData { name = name, StateId = (index + 1).ToString(), RadioImage = AppResource.Radio1Text, ImageHeight = 12 }));
+                GenderList = new ObservableCollection<StateData>(CommonUtils.GenderNames.Select(name => new StateData { name = name, RadioImage = AppResource.Radio1Text, ImageHeight = 12 }));
                 GetCountryCodeList();
 
                 BackCommand = new Command(async () => await BackClick().ConfigureAwait(true));
@@ -385,11 +375,7 @@ namespace Braveno.ViewModel
 
         public void SelectedCountryCommandClick(StateData stateData)
         {
-            foreach (var item in AllCountryList)
-            {
-                item.SelectedGenderTextColor = item == stateData ? Color.FromHex("#15D0ED") : Color.FromHex("#000000");
-                item.RadioImage = item == stateData ? "RadioChecked.png" : AppResource.Radio1Text;
-            }
+            CommonUtils.SelectRadioRow(AllCountryList, stateData);
             CountryName = stateData.CountryName;
             Countrycode = stateData.CountryCode;
             CommonUtils.SelectedCountry = stateData.CountryName;
@@ -398,11 +384,7 @@ namespace Braveno.ViewModel
 
         public void SelectedStateCommandClick(StateData stateData)
         {
-            foreach (var item in StateList)
-            {
-                item.SelectedStateTextColor = item == stateData ? Color.FromHex("#15D0ED") : Color.FromHex("#000000");
-                item.RadioImage = item == stateData ? "RadioChecked.png" : AppResource.Radio1Text;
-            }
+            CommonUtils.SelectRadioRow(StateList, stateData);
             Location = stateData.name;
             IsStateFrameVisible = false;
             stateId = Convert.ToInt32(stateData.StateId);
@@ -410,11 +392,7 @@ namespace Braveno.ViewModel
 
         public void SelectedGenderCommandClick(StateData stateData)
         {
-            foreach (var item in GenderList)
-            {
-                item.SelectedGenderTextColor = item == stateData ? Color.FromHex("#15D0ED") : Color.FromHex("#000000");
-                item.RadioImage = item == stateData ? "RadioChecked.png" : AppResource.Radio1Text;
-            }
+            CommonUtils.SelectRadioRow(GenderList, stateData);
             Gender = stateData.name;
         }
 
