@@ -578,10 +578,9 @@ namespace Braveno.Utility
             AppResource.Text100s;
         }
 
-
         /// <summary>
-        /// The states a user can choose, in the order of their ids (the first is 1), which
-        /// GetStateRegion takes; and the genders.
+        /// The states a user can choose, in the order of the ids GetStateRegion takes (the first
+        /// is 1).
         /// </summary>
         public static readonly string[] StateNames =
         {
@@ -592,6 +591,9 @@ namespace Braveno.Utility
             "Alabama", "Kentucky", "Mississippi", "Tennessee", "Arkansas", "Louisiana", "Oklahoma", "Texas",
             "District of Columbia", "Alaska", "Hawaii"
         };
+        /// <summary>
+        /// The genders a user can choose.
+        /// </summary>
         public static readonly string[] GenderNames = { "Male", "Female", "Other" };
 
         /// <summary>

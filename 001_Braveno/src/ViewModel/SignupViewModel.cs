@@ -23,7 +23,6 @@ namespace Braveno.ViewModel
         public Amplitude amplitude = new Amplitude("");
 
         #region DataMember
-
         private string phoneNumber;
         private string emailEntryText;
         private string verificatioCode;
