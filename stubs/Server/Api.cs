@@ -52,7 +52,7 @@ namespace Braveno.Server
                 return new UserProfileResponse
                 {
                     StatusCode = 200,
-                    UserDetails = new UserProfileDetails { UserName = user.UserName, Country = user.Country, Location = user.Location, Gender = user.Gender, Horoscope = user.Horoscope, Age = user.Age }
+                    UserDetails = new UserProfileDetails { UserName = user.UserName, Country = user.Country, Location = user.Location, Gender = user.Gender, Horoscope = user.Horoscope, Age = user.Age, DateOfBirth = user.BirthDate }
                 };
             });
             Post<UploadProfileRequest>(app, APIHelper.APIEndUpdateUserProfileURL, UpdateProfile);
@@ -427,7 +427,7 @@ namespace Braveno.Server
             user.Region = body.Region;
             user.Country = body.Country;
             user.Horoscope = body.Horoscope;
-            user.Email = body.Email;
+            user.Email = body.Email ?? user.Email;
             user.BirthDate = body.BirthDate;
             user.Gender = body.Gender;
             user.Location = body.Location;

@@ -34,12 +34,7 @@ namespace Braveno.Tests
             return Do("tap " + (last ? lines.Last() : lines.First())[0]);
         }
 
-        /// <summary>A signed-in start; the tab bar's remembered tab (a preference that outlives the app) is cleared, as on a first start.</summary>
-        static Braveno.APIServices.APIModel.ResponseModel.UserData SignedIn()
-        {
-            Xamarin.Essentials.Preferences.Set(Braveno.Helper.AppResource.FromPageText, 0);
-            return Phone.SignedIn("ann");
-        }
+        static Braveno.APIServices.APIModel.ResponseModel.UserData SignedIn() => Phone.SignedIn("ann");
 
         static T Vm<T>() => Forms.RunOnMainThread(() => (T)Phone.Page.BindingContext);
 
@@ -181,26 +176,26 @@ namespace Braveno.Tests
             Assert.Contains("== FriendPage ==", Tap("BackButton"));
         }
 
-        // Job 3: UserPersonalInfoPage saves birth date, gender, state and country; ProfilePage shows them again.
+        // Job 3: after a saved-login start UserPersonalInfoPage shows the server's birth date, gender and state,
+        // saves the changed ones and keeps the rest; ProfilePage shows them again.
         [Fact]
         public void PersonalInfoIsSavedAndShownAgainOnTheProfile()
         {
             var me = SignedIn();
-            // The birth date as a login in this run leaves it (a saved-login start knows none).
-            CommonUtils.UserDetails.DateOfBirth = "1990-05-21";
+            var server = ServerFixture.Store.Users.First(x => x.Id == me.UserId);
+            (server.Gender, server.Location) = ("Male", "Oregon");
             Tap("PROFILE");
             var edit = Tap("[tap] Edit");
             Assert.Contains("== UserPersonalInfoPage ==", edit);
             Assert.Contains("[tap] 05/21/1990", edit);
+            Assert.Equal(("Male", "Oregon"), (Vm<ProfileViewModel>().Gender, Vm<ProfileViewModel>().Location));
             Tap("05/21/1990");
             Do("pick date 1975-11-02");
             Tap("[tap] Female");
-            Tap("[tap] Oregon");
             var profile = Tap("Save");
             Assert.Contains("== ProfilePage ==", profile);
             foreach (var text in new[] { "Age: 50's", "Gender: Female", "Sign: Scorpio", "State: Oregon" })
                 Assert.Contains(text, profile);
-            var server = ServerFixture.Store.Users.First(x => x.Id == me.UserId);
             Assert.Equal((new DateTime(1975, 11, 2), "Female", "Oregon", "United States (US)"), (DateTime.Parse(server.BirthDate, System.Globalization.CultureInfo.InvariantCulture), server.Gender, server.Location, server.Country));
         }
 
@@ -209,7 +204,6 @@ namespace Braveno.Tests
         public void TheBirthDateChangesOnlyAfterItsRowIsTapped()
         {
             SignedIn();
-            CommonUtils.UserDetails.DateOfBirth = "1990-05-21";
             Tap("PROFILE");
             Tap("[tap] Edit");
             Assert.Contains("[tap] 05/21/1990", Do("pick date 1975-11-02"));

@@ -78,6 +78,10 @@ namespace Braveno.Tests
             Assert.Contains("== ChatSummeryPage ==", Phone.Do("tap MESSAGE"));
             Assert.Contains("== FriendPage ==", Phone.Do("tap FRIEND"));
             Assert.Contains("== ProfilePage ==", Phone.Do("tap PROFILE"));
+            // Closed on the profile tab, the app starts again on HOME, and PROFILE opens from the first tap.
+            Phone.Restart();
+            Wait(s => s.Contains("[item] Desert Law"));
+            Assert.Contains("== ProfilePage ==", Phone.Do("tap PROFILE"));
             Assert.Contains("== ShowsPage ==", Phone.Do("tap HOME"));
         }
 

@@ -106,6 +106,7 @@ namespace Braveno.Helper
 								ServiceChat.Instance.InitializeSignalR();
 								_ = ServiceChat.Instance.Connect();
 							}
+							Preferences.Set(AppResource.FromPageText, 1);
 							await Xamarin.Essentials.MainThread.InvokeOnMainThreadAsync(new Action(() =>
 							{
 								Application.Current.MainPage = new NavigationPage(new Views.ShowsPage());

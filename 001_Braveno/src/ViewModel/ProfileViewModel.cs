@@ -279,7 +279,7 @@ namespace Braveno.ViewModel
         }
 
         /// <summary>
-        /// Fills the personal info form from the signed-in user and the country list.
+        /// Fills the personal info form from the user's profile on the server and the country list.
         /// </summary>
         public async void GetPersonalInfo()
         {
@@ -288,23 +288,23 @@ namespace Braveno.ViewModel
                 IsBusy = true;
                 var user = CommonUtils.UserDetails;
                 ScreenName = user.UserName;
+                var profile = await ServiceUtil.GetUserProfileData(user.UserId).ConfigureAwait(true);
                 DateTime date;
-                if (DateTime.TryParse(user.DateOfBirth, CultureInfo.InvariantCulture, DateTimeStyles.None, out date))
+                if (DateTime.TryParse(profile?.UserDetails?.DateOfBirth, CultureInfo.InvariantCulture, DateTimeStyles.None, out date))
                 {
                     BirthDate = date.ToString("MM/dd/yyyy", CultureInfo.InvariantCulture);
                     SelectedBirthDate = date;
                 }
-                var gender = GenderList.FirstOrDefault(x => x.name == user.Gender);
+                var gender = GenderList.FirstOrDefault(x => x.name == profile?.UserDetails?.Gender);
                 if (gender != null)
                 {
                     SelectedGenderCommandClick(gender);
                 }
-                var state = StatesList.FirstOrDefault(x => x.name == user.Location);
+                var state = StatesList.FirstOrDefault(x => x.name == profile?.UserDetails?.Location);
                 if (state != null)
                 {
                     SelectedStateCommandClick(state);
                 }
-                var profile = await ServiceUtil.GetUserProfileData(user.UserId).ConfigureAwait(true);
                 Country = profile?.UserDetails?.Country;
                 AllCountryResponseModel countries = await ServiceUtil.GetAllCountryListData().ConfigureAwait(true);
                 if (countries != null && countries.Data != null)

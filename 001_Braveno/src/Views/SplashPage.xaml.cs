@@ -219,6 +219,7 @@ namespace Braveno.Views
                         CommonUtils.UserDetails.UserName = userName;
                         CommonUtils.HitAPI = true;
                         Preferences.Set(AppResource.IsNumberPromptShownAtLaunch, 1);
+                        Preferences.Set(AppResource.FromPageText, 1);
                         await MainThread.InvokeOnMainThreadAsync(() =>
                         {
                             Application.Current.MainPage = new NavigationPage(new ShowsPage());

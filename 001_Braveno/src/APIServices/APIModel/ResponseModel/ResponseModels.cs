@@ -76,6 +76,7 @@ namespace Braveno.APIServices.APIModel.ResponseModel
         public string Horoscope { get; set; }
         public string Location { get; set; }
         public string Country { get; set; }
+        public string DateOfBirth { get; set; }
     }
 
     public class GetWatchingListResponse
