@@ -253,10 +253,8 @@ namespace Braveno.Tests
         public async Task TheMessagesTabListsTheChatOpensItAndLeavesIt()
         {
             Phone.SignedIn("kim");
-            Wait(s => s.Contains("HOME"));
-            Phone.Do("tap HOME");
-            for (int i = 0; i < 20 && !(Phone.Page is ChatSummeryPage); i++)
-                Wait(s => s.Contains("== ChatSummeryPage =="), "tap MESSAGE");
+            Wait(s => s.Contains("MESSAGE"));
+            Wait(s => s.Contains("== ChatSummeryPage =="), "tap MESSAGE");
             Assert.Contains(AppResource.NoMessagesText, Wait(s => s.Contains(AppResource.NoMessagesText)));
 
             var me = EnterRoom("lee");
@@ -267,11 +265,8 @@ namespace Braveno.Tests
             Phone.Do("tap BackArrow");
             await bo.Say("hello?");
             Phone.Restart();
-            // The tab bar keeps the last tab opened (Messages, above) across the restart: Home first.
-            Wait(s => s.Contains("HOME"));
-            Phone.Do("tap HOME");
-            for (int i = 0; i < 20 && !(Phone.Page is ChatSummeryPage); i++)
-                Wait(s => s.Contains("== ChatSummeryPage =="), "tap MESSAGE");
+            Wait(s => s.Contains("MESSAGE"));
+            Wait(s => s.Contains("== ChatSummeryPage =="), "tap MESSAGE");
             string screen = Wait(s => s.Contains("hello? | 1"));
             Assert.Contains("Harbor Lights", screen);
 
@@ -284,8 +279,6 @@ namespace Braveno.Tests
             WaitFor(() => !ServerFixture.Store.FindRoom(bo.RoomId).ActiveMembers.Any(m => m.UserId == me.UserId));
             Assert.DoesNotContain(ServerFixture.Store.FindRoom(bo.RoomId).ActiveMembers, m => m.UserId == me.UserId);
             Assert.Contains(AppResource.NoMessagesText, Wait(s => s.Contains(AppResource.NoMessagesText)));
-            // The tab bar remembers its tab across starts: back to Home, as the other tests start.
-            Phone.Do("tap HOME");
         }
 
         [Theory]

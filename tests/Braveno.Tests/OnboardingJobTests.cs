@@ -200,12 +200,15 @@ namespace Braveno.Tests
             string second;
             do
             {
-                Forms.RunOnMainThread(() => vm.ResendCodeCommand.Execute(null));
-                Forms.WaitIdle();
+                // The command's own method, awaited: a second resend in flight would text a third code.
+                Forms.RunOnMainThread(() => vm.ResendCode()).GetAwaiter().GetResult();
                 second = Phone.Sms(user.PhoneNumber);
             }
             while (second == first); // the server may draw the same four digits again
             Assert.Contains("Invalid code", TypeCode(first));
+            // The user clears the boxes before typing the new code, last box first, as backspace does:
+            // a last digit typed over the same digit would change nothing.
+            Forms.RunOnMainThread(() => { foreach (var box in new[] { 4, 3, 2, 1 }) Phone.Page.FindByName<Entry>("otpDigit" + box).Text = ""; });
             TypeCode(second);
             Assert.Contains("== ShowsPage ==", Phone.Do("tap Submit"));
             Assert.Equal((user.UserId.ToString(), user.UserName, user.PhoneNumber),

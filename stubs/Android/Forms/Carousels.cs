@@ -40,7 +40,7 @@ namespace Xamarin.Forms.Platform.Android
                 Walk(child);
         }
 
-        static List<object> Items(CarouselView carousel) => carousel.ItemsSource?.Cast<object>().ToList() ?? new List<object>();
+        internal static List<object> Items(CarouselView carousel) => carousel.ItemsSource?.Cast<object>().ToList() ?? new List<object>();
 
         static void Sync(CarouselView carousel)
         {

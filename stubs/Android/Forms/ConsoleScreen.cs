@@ -846,7 +846,7 @@ namespace Xamarin.Forms.Platform.Android
             }
             else if (items is CarouselView carousel)
             {
-                var index = carousel.ItemsSource.Cast<object>().ToList().IndexOf(item);
+                var index = Carousels.Items(carousel).IndexOf(item);
                 Carousels.Show(carousel, direction == SwipeDirection.Left || direction == SwipeDirection.Up ? index + 1 : index - 1);
             }
         }
@@ -864,7 +864,7 @@ namespace Xamarin.Forms.Platform.Android
             }
             else if (items is CarouselView carousel)
             {
-                Carousels.Show(carousel, carousel.ItemsSource?.Cast<object>().ToList().IndexOf(item) ?? -1);
+                Carousels.Show(carousel, Carousels.Items(carousel).IndexOf(item));
             }
             if (view != null)
                 Tap(view);
