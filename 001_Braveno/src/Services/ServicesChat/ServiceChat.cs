@@ -40,7 +40,7 @@ namespace Braveno.Services.ServicesChat
 		{
 			try
 			{
-				hubConnection = new HubConnectionBuilder().WithAutomaticReconnect(new[] { TimeSpan.FromTicks(20), TimeSpan.FromTicks(30), TimeSpan.FromTicks(40) }).
+				hubConnection = new HubConnectionBuilder().WithAutomaticReconnect(new[] { TimeSpan.FromSeconds(20), TimeSpan.FromSeconds(30), TimeSpan.FromSeconds(40) }).
 			 WithUrl(APIServiceUtil.ServerUrl($"https://api.chatservice.example/chatHub?UserId={CommonUtils.UserDetails.UserId.ToString()}"))
 			   .Build();
 			}
