@@ -395,8 +395,8 @@ namespace Braveno.Services
                 string token = CommonUtils.GetPrefrences(AppResource.TokenText);
                 string url = string.Empty;
                 // item is placed straight after the pagination endpoint, and searchKey follows
-                // SearchKeyParam as given. A null searchKey adds nothing after the parameter name.
-                url = "https://api.showchat.example/" + APIHelper.APIEndGetAllSmallerDataListPaginationURL + item.ToString() + APIHelper.SearchKeyParam + searchKey;
+                // SearchKeyParam URL-encoded. A null searchKey adds nothing after the parameter name.
+                url = "https://api.showchat.example/" + APIHelper.APIEndGetAllSmallerDataListPaginationURL + item.ToString() + APIHelper.SearchKeyParam + WebUtility.UrlEncode(searchKey);
                 var response = await APIServiceUtil.GetRequest(url, token).ConfigureAwait(true);
                 if (response.IsSuccessStatusCode)
                 {
@@ -433,7 +433,7 @@ namespace Braveno.Services
                 string url = string.Empty;
                 // This uses the same paging and search layout as GetAllWatchingShows, but against
                 // the bantrable-shows endpoint.
-                url = "https://api.showchat.example/" + APIHelper.APIEndGetAllBantrableShowsPaginationURL + item.ToString() + APIHelper.SearchKeyParam + searchKey;
+                url = "https://api.showchat.example/" + APIHelper.APIEndGetAllBantrableShowsPaginationURL + item.ToString() + APIHelper.SearchKeyParam + WebUtility.UrlEncode(searchKey);
                 var response = await APIServiceUtil.GetRequest(url, token).ConfigureAwait(true);
                 if (response.IsSuccessStatusCode)
                 {
@@ -815,10 +815,10 @@ namespace Braveno.Services
             try
             {
                 string token = CommonUtils.GetPrefrences(AppResource.TokenText);
-                // The show name is appended as given, with no URL encoding, so the backend
-                // receives it exactly as it appears in the URL. The season, episode and current
+                // The show name is URL-encoded before it is appended, so characters such as
+                // spaces or ampersands stay within its value. The season, episode and current
                 // user id follow through the APIHelper query parameters.
-                string url = "https://api.showchat.example/" + APIHelper.APIEndGetAllPromptDataURL + showName + APIHelper.SeasonParam + seasonNumber.ToString() + APIHelper.EpisodeParam + episodeNumber.ToString() + APIHelper.UserIdParam + CommonUtils.UserDetails.UserId.ToString();
+                string url = "https://api.showchat.example/" + APIHelper.APIEndGetAllPromptDataURL + WebUtility.UrlEncode(showName) + APIHelper.SeasonParam + seasonNumber.ToString() + APIHelper.EpisodeParam + episodeNumber.ToString() + APIHelper.UserIdParam + CommonUtils.UserDetails.UserId.ToString();
                 var response = await APIServiceUtil.GetRequest(url, token).ConfigureAwait(true);
                 if (response.IsSuccessStatusCode)
                 {
