@@ -114,7 +114,7 @@ namespace Braveno.ViewModel
                 ScreenNameCheckResponse screenNameCheckResponse = await MessageAndProfileServiceUtil.UserDeleteToken().ConfigureAwait(false);
                 if (screenNameCheckResponse != null && screenNameCheckResponse.StatusCode == 200)
                 {
-                    Application.Current.MainPage = new NavigationPage(new WelcomePage());
+                    MainThread.BeginInvokeOnMainThread(() => Application.Current.MainPage = new NavigationPage(new WelcomePage()));
                 }
             }
             catch (Exception ex)
