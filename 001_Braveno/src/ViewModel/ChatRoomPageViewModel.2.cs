@@ -121,6 +121,10 @@ namespace Braveno.ViewModel
                     // The message is looked up by MessageId, so an id must first be set on a
                     // message before its reactions can be matched.
                     var model = MessagesList.Where(x => x.MessageId == messageId).FirstOrDefault();
+                    if (model == null)
+                    {
+                        return;
+                    }
                     model.LastMessageReaction = lastReaction;
 
                     // Each reaction branch copies the message's layout flags (Old, OldNew,
@@ -274,6 +278,7 @@ namespace Braveno.ViewModel
 
                                 model.IsOtherUserMessageOldNewReaction = model.IsOtherUserMessageOldNew;
                                 model.IsOtherUserMessageOldReaction = model.IsOtherUserMessageOld;
+                                model.IsOtherUserMessageOldReaction = model.IsOtherUserMessage;
                                 model.IsOtherUserMessageSecondOldNewReaction = model.IsOtherUserMessageSecondOldNew;
                                 model.IsOtherUserMessageSecondOldReaction = model.IsOtherUserMessageSecondOld;
                                 model.IsOwnMessageOldNewReaction = model.IsOwnMessageOldNew;
@@ -805,7 +810,7 @@ namespace Braveno.ViewModel
                                         newMessage.IsOtherUserMessageSecondOldNew = true;
                                     }
                                 }
-                                MessagesList.Add(newMessage);
+                                MainThread.BeginInvokeOnMainThread(() => MessagesList.Add(newMessage));
                             }
                         }
                         // An empty userName marks a system notice such as join, leave or
@@ -839,7 +844,7 @@ namespace Braveno.ViewModel
                             {
                                 model.IsFirtJoinMessageVisible = false;
                             }
-                            MessagesList.Add(newMessage);
+                            MainThread.BeginInvokeOnMainThread(() => MessagesList.Add(newMessage));
                         }
                         // Scrolling is requested for every message in this room, including the
                         // current user's own echo that added nothing.
