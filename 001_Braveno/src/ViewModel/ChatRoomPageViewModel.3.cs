@@ -394,7 +394,7 @@ namespace Braveno.ViewModel
                                 PromptId = CommonUtils.SwipedPromptDeatils.Id,
                                 IsActive = 1
                             };
-                            CommonUtils.InviteUserDetails.Remove(listInviteUserFriend);
+                            CommonUtils.InviteUserDetails.Remove(CommonUtils.InviteUserDetails.FirstOrDefault(x => x.ReciverUserId == listInviteUserFriend.ReciverUserId));
                             selectedFriend.ShowTextColor = Color.FromHex(AppResource.B4AEAEText);
                             selectedFriend.CheckBoxImage = AppResource.UncheckedText;
                             selectedFriend.ImageHeight = 20.00;
