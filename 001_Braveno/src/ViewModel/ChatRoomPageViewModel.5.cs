@@ -1242,11 +1242,11 @@ namespace Braveno.ViewModel
                             MessagesList.Add(firstJoinMessage);
                             // The user id "0" marks this as a system notice. Reloaded history
                             // entries with UserId 0 are the ones that can take the join/left
-                            // layout above. ConfigureAwait(false) means the prompt setup after
-                            // this await may run off the UI thread. If the send throws, the prompt
+                            // layout above. ConfigureAwait(true) keeps the prompt setup after
+                            // this await on the captured context. If the send throws, the prompt
                             // setup below is skipped, but the banner is already in the list.
                             await ServiceChat.Instance.SendMessageToGroup(CommonUtils.RoomId.ToString(), "0",
-                                CommonUtils.UserDetails.UserName+ AppResource.HasJoinedText, "", DateTime.UtcNow, true).ConfigureAwait(false);
+                                CommonUtils.UserDetails.UserName+ AppResource.HasJoinedText, "", DateTime.UtcNow, true).ConfigureAwait(true);
                         }
                         else
                         {
@@ -1270,9 +1270,11 @@ namespace Braveno.ViewModel
                         }
                         
                     }
-                    // The prompt header always goes on whatever entry is first, whether that is a
-                    // chat message or a banner.
+                    // The prompt header goes on whatever entry is first, if there is one, whether
+                    // that is a chat message or a banner.
                     MessageModel promptModel = MessagesList.FirstOrDefault();
+                    if (promptModel == null)
+                        return;
                     promptModel.IsPromptVisible = true;
                     promptModel.PromptEpisodeName = PromptEpisodeName;
                     // Example: Season 2, Episode 5 becomes SeasonText + "2" + " " + Episodetext +
