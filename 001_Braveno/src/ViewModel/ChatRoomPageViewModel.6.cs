@@ -23,6 +23,8 @@ namespace Braveno.ViewModel
             // The message is matched by MessageId only. If several entries share an id, only the
             // first one in list order is updated.
             var selectedMessage = (MessagesList.Where(x => x.MessageId == messageId)).FirstOrDefault();
+            if (selectedMessage == null)
+                return;
             // LastMessageReaction is stored before the switch, for every code including 0 and
             // codes with no case below. It therefore always reflects the most recent event, even
             // when no flag or image changes.
