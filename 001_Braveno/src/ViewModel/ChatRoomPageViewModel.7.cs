@@ -219,9 +219,8 @@ namespace Braveno.ViewModel
                 }
                 else if (selectedItem.CheckBoxImage == AppResource.checkboxSkyText)
                 {
-                    // A fresh instance is built to remove the friend. Remove relies on
-                    // ListInviteUserFriend equality, and under reference equality nothing would be
-                    // removed.
+                    // The friend's invite is found by ReciverUserId, since a fresh instance would
+                    // match no entry.
                     var item = new ListInviteUserFriend
                     {
                         SenderUserId = CommonUtils.UserDetails.UserId,
@@ -233,7 +232,7 @@ namespace Braveno.ViewModel
                         PromptId = CommonUtils.SwipedPromptDeatils.Id,
                         IsActive = 1
                     };
-                    CommonUtils.InviteUserDetails.Remove(item);
+                    CommonUtils.InviteUserDetails.Remove(CommonUtils.InviteUserDetails.FirstOrDefault(x => x.ReciverUserId == item.ReciverUserId));
 
                     searchFriendData.ShowTextColor = (System.Drawing.Color)Color.FromHex("#928F90");
                     searchFriendData.CheckBoxImage = AppResource.UncheckedText;
@@ -279,9 +278,9 @@ namespace Braveno.ViewModel
                 IsFriendButtonInVisivble = true;
                 IsFriendButtonVisivble = false;
                 IsFriendButttonEnable = false;
-                // ConfigureAwait(false) lets the code after this await run off the UI thread. The
-                // collection updates below then happen there too.
-                var ResponseModel = await MessageAndProfileServiceUtil.SendInviteFriendStatus(CommonUtils.UserDetails.UserId, CommonUtils.RoomId, CommonUtils.SwipedPromptDeatils.Id, CommonUtils.SelectedShowData.ShowId, CommonUtils.EpisodeNumber, CommonUtils.SeasonNumber).ConfigureAwait(false);
+                // The code after this await resumes on the calling context. The collection
+                // updates below then happen there too.
+                var ResponseModel = await MessageAndProfileServiceUtil.SendInviteFriendStatus(CommonUtils.UserDetails.UserId, CommonUtils.RoomId, CommonUtils.SwipedPromptDeatils.Id, CommonUtils.SelectedShowData.ShowId, CommonUtils.EpisodeNumber, CommonUtils.SeasonNumber);
 
                 if (ResponseModel.Data != null)
                 {
