@@ -235,7 +235,7 @@ namespace Braveno.ViewModel
                     CommonUtils.IsNotificationClick = false;
                     Application.Current.MainPage = new NotificationPage();
                 }
-                else if (Application.Current.MainPage.Navigation.ModalStack.Count == 0)
+                else if (Application.Current.MainPage.Navigation.NavigationStack.Count <= 1)
                 {
                     Application.Current.MainPage = new NotificationPage();
                 }
