@@ -323,9 +323,6 @@ namespace Braveno.ViewModel
 
 
                 #endregion
-
-                // TotalUsers and TotalMessages are sent as they stand when this line runs.
-                SendDataToAmplitude(AppResource.AmplitudeLiveChatPostChatSummaryText);
             }
             catch (Exception ex)
             {
@@ -384,6 +381,10 @@ namespace Braveno.ViewModel
             catch (Exception ex)
             {
                 LogManager.Savelog("ExploreMorePromptClick", ex);
+            }
+            finally
+            {
+                IsBusy = false;
             }
         }
 
@@ -640,6 +641,8 @@ namespace Braveno.ViewModel
             {
                 LogManager.Savelog("GetListData", ex);
             }
+            // TotalUsers and TotalMessages are sent as they stand when this line runs.
+            SendDataToAmplitude(AppResource.AmplitudeLiveChatPostChatSummaryText);
         }
 
         public void ShowDetails()
