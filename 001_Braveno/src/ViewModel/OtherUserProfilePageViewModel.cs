@@ -546,7 +546,7 @@ namespace Braveno.ViewModel
                 // response leaves an empty watchlist rather than stale entries from an earlier
                 // user.
                 this.YourWatchlistData = new ObservableCollection<SearchData>();
-                GetWatchingListResponse response = await ServiceUtil.GetWatchingList(1, CommonUtils.OtherUserId).ConfigureAwait(false);
+                GetWatchingListResponse response = await ServiceUtil.GetWatchingList(1, CommonUtils.OtherUserId).ConfigureAwait(true);
                 // A null response, null data or an empty list all leave the watchlist empty
                 // without raising an error.
                 if (response != null && response.Data != null && response.Data.Count != 0)
@@ -692,7 +692,7 @@ namespace Braveno.ViewModel
             try
             {
                 IsBusy = true;
-                var responseModel = await MessageAndProfileServiceUtil.GetGenrePercentage(CommonUtils.OtherUserId).ConfigureAwait(false);
+                var responseModel = await MessageAndProfileServiceUtil.GetGenrePercentage(CommonUtils.OtherUserId).ConfigureAwait(true);
                 if (responseModel != null && responseModel.StatusCode == 200)
                 {
                     var graphList = new ObservableCollection<ProfileGraphModel>();
@@ -898,6 +898,7 @@ namespace Braveno.ViewModel
                     IsReportUserFrameVisible = false;
                     IsBusy = false;
                 }
+                IsBusy = false;
             }
             catch (Exception ex)
             {
