@@ -231,7 +231,7 @@ namespace Braveno.ViewModel
         {
             SearchEntryText = string.Empty;
 
-            CommonUtils.LocalShowDetail = new List<SearchData>();
+            CommonUtils.LocalShowDetail = CommonUtils.LocalShowDetail ?? new List<SearchData>();
             SearchData = new ObservableCollection<SearchData>();
 
             // This sorts by ordinal-free string.Compare on ShowName, so results are listed
@@ -243,7 +243,7 @@ namespace Braveno.ViewModel
                 var searchData = new SearchData();
                 searchData.ShowName = item.ShowName;
                 searchData.ShowId = item.ShowId;
-                searchData.PosterURL = item.Platform;
+                searchData.PosterURL = item.PosterURL;
                 searchData.Platform = item.Platform;
                 searchData.IsSearchLabelVisible = true;
                 if (CommonUtils.SearchedData.Any(x => x.ShowName.Equals(item.ShowName)))
@@ -274,7 +274,8 @@ namespace Braveno.ViewModel
             // The event is tracked before filtering, so it is recorded even when nothing matches.
             amplitude.Track("SearchCommandClick", CommonUtils.AmplitudeProperties);
 
-            CommonUtils.LocalShowDetail = new List<SearchData>();
+            CommonUtils.LocalShowDetail = CommonUtils.LocalShowDetail ?? new List<SearchData>();
+            SearchData = new ObservableCollection<SearchData>();
 
             var ret = CommonUtils.LocalShowDetail.Where(x => x.ShowName.ToLower().StartsWith(SearchEntryText.ToLower())).ToList();
             if (ret.Count != 0)
@@ -284,7 +285,7 @@ namespace Braveno.ViewModel
                     var searchData = new SearchData();
                     searchData.ShowName = item.ShowName;
                     searchData.ShowId = item.ShowId;
-                    searchData.PosterURL = item.Platform;
+                    searchData.PosterURL = item.PosterURL;
                     searchData.Platform = item.Platform;
                     searchData.IsFamilyRegular = true;
                     searchData.IsSearchLabelVisible = true;
