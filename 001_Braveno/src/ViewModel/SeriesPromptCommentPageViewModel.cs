@@ -154,12 +154,15 @@ namespace Braveno.ViewModel
                                 userCommentModel.IsBravenoImageVisible = false;
                                 userCommentModel.IsUserNameTextVisible = true;
                             }
-                            PromptCommentList.Add(userCommentModel);
-                            MessagingCenter.Send(this, AppResource.ScrollToMessageText);
-                            if (PromptCommentList.Count > 1)
+                            MainThread.BeginInvokeOnMainThread(() =>
                             {
-                                PromptCommentList.FirstOrDefault().IsCommentLine = false;
-                            }
+                                PromptCommentList.Add(userCommentModel);
+                                MessagingCenter.Send(this, AppResource.ScrollToMessageText);
+                                if (PromptCommentList.Count > 1)
+                                {
+                                    PromptCommentList.FirstOrDefault().IsCommentLine = false;
+                                }
+                            });
                         }
                     }
                     else
@@ -180,9 +183,9 @@ namespace Braveno.ViewModel
                         var commentModel = PromptCommentList.Where(x => x.CommentId == commentId).FirstOrDefault();
                         if (commentModel != null)
                         {
-                            // userIds is one string, so this is a substring test on the user's id,
-                            // not an exact match against a list.
-                            commentModel.LikeCommentImage = userIds.Contains(CommonUtils.UserDetails.UserId.ToString()) ? AppResource.LikeHeartText : AppResource.DislikeHeartText;
+                            // userIds is one string; it is split on its non-digit characters so the
+                            // user's id is matched exactly against each id.
+                            commentModel.LikeCommentImage = userIds.Split(userIds.Where(c => !char.IsDigit(c)).ToArray()).Contains(CommonUtils.UserDetails.UserId.ToString()) ? AppResource.LikeHeartText : AppResource.DislikeHeartText;
                             commentModel.CommentLikeCount = usercount;
                             commentModel.IsCommentLikeCountVisible = true;
                             // A count of zero hides the like label instead of showing "0".
@@ -335,7 +338,7 @@ namespace Braveno.ViewModel
             {
                 // Loaded rows are appended after anything already in the list. A null CommentData
                 // adds nothing.
-                var commentData = await Braveno.Services.MessageAndProfileServices.MessageAndProfileServiceUtil.GetAllPromptComment(CommonUtils.SelectedPromptData.Id).ConfigureAwait(false);
+                var commentData = await Braveno.Services.MessageAndProfileServices.MessageAndProfileServiceUtil.GetAllPromptComment(CommonUtils.SelectedPromptData.Id).ConfigureAwait(true);
                 commentData.CommentData?.ForEach(item =>
                 {
                     PromptCommentModel promptCommentModel = new PromptCommentModel()
@@ -440,6 +443,7 @@ namespace Braveno.ViewModel
                     CommentTime = AppResource.nowText,
                     UserComment = commentTempText,
                     UserName = CommonUtils.UserDetails.UserName,
+                    UserId = CommonUtils.UserDetails.UserId,
                     Prompt = CommonUtils.SelectedPromptData.Prompt,
                     LikeCommentImage = AppResource.DislikeHeartText,
                     PromptTextSize = CommonUtils.SelectedPromptData.PromptFontSize,
@@ -616,10 +620,10 @@ namespace Braveno.ViewModel
                 IsBusy = true;
                 var commentModel = param as PromptCommentModel;
                 // The tapped comment's author is stored for the profile page. Tapping one's own
-                // comment opens nothing.
+                // comment, or one with no known author, opens nothing.
                 CommonUtils.OtherUserName = commentModel.UserName;
                 CommonUtils.OtherUserId = commentModel.UserId;
-                if (CommonUtils.UserDetails.UserId != CommonUtils.OtherUserId)
+                if (CommonUtils.UserDetails.UserId != CommonUtils.OtherUserId && CommonUtils.OtherUserId != 0)
                 {
                     CommonUtils.IsCommentPage = true;
                     await App.Current.MainPage.Navigation.PushModalAsync(new OtherUserProfilePage()).ConfigureAwait(false);
