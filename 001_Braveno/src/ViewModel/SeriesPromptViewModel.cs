@@ -204,8 +204,8 @@ namespace Braveno.ViewModel
                         if (promptId == CommonUtils.SelectedPromptData.Id)
                         {
                             PromptLikeCount = usercount;
-                            // Membership is tested with a substring search on the id string.
-                            PromptLikeImage = userIds.Contains(CommonUtils.UserDetails.UserId.ToString()) ? AppResource.LikeHeartText : AppResource.DislikeHeartText;
+                            // Membership is tested against the whole ids in the id string.
+                            PromptLikeImage = IsUserInIds(userIds, CommonUtils.UserDetails.UserId.ToString()) ? AppResource.LikeHeartText : AppResource.DislikeHeartText;
                             // Label rules: 0 gives the bare like text, 1 the singular form, 1000
                             // and up a one-decimal "K" form. For example, 1500 becomes
                             // "1.5"+K+Likes, while 1000 and 1049 both become "1"+K+Likes, because
@@ -226,7 +226,7 @@ namespace Braveno.ViewModel
                         // Keeps the carousel item in step with the header, so swiping back to it
                         // shows the live values.
                         var promptToBeUpdated = Prompts.Where((x) => x.Id == promptId).FirstOrDefault();
-                        promptToBeUpdated.PromptLike = userIds.Contains(CommonUtils.UserDetails.UserId.ToString()) ? 1 : 0;
+                        promptToBeUpdated.PromptLike = IsUserInIds(userIds, CommonUtils.UserDetails.UserId.ToString()) ? 1 : 0;
                         promptToBeUpdated.PromptLikeCount = usercount;
                     }
                     catch (Exception exception)
@@ -603,6 +603,10 @@ namespace Braveno.ViewModel
         #endregion
 
         #region Commands Defination
+        private static bool IsUserInIds(string userIds, string userId)
+        {
+            return userIds.Split(userIds.Where((c) => !char.IsDigit(c)).Distinct().ToArray(), StringSplitOptions.RemoveEmptyEntries).Contains(userId);
+        }
         /// <summary>
         /// Handles click event for a prompt's hyperlink
         /// </summary>
@@ -1498,8 +1502,8 @@ namespace Braveno.ViewModel
                     rightSwipeCreateChattingRoomRequest.PromptId = CommonUtils.SwipedPromptDeatils.Id;
                     rightSwipeCreateChattingRoomRequest.UserId = CommonUtils.UserDetails.UserId;
                     //season episode
-                    rightSwipeCreateChattingRoomRequest.Episode = CommonUtils.IsNotificationClick ? CommonUtils.EpisodeNumberForChatRoom : CommonUtils.EpisodeNumber;
-                    rightSwipeCreateChattingRoomRequest.Season = CommonUtils.IsNotificationClick ? CommonUtils.SeasonNumberForChatRoom : CommonUtils.SeasonNumber;
+                    rightSwipeCreateChattingRoomRequest.Episode = CommonUtils.SwipedPromptDeatils.Episode;
+                    rightSwipeCreateChattingRoomRequest.Season = CommonUtils.SwipedPromptDeatils.Season;
                     rightSwipeCreateChattingRoomRequest.ShowId = CommonUtils.SelectedShowData.ShowId;
                     rightSwipeCreateChattingRoomRequest.IsSendNotification = false;
                     var chatRoomResponse = await ServiceUtil.RightSwipeCreateChattingRoom(rightSwipeCreateChattingRoomRequest);
@@ -1543,6 +1547,13 @@ namespace Braveno.ViewModel
                                 CommonUtils.IsRoomCountFlag = true;
                                 await ServiceChat.Instance.SendMessageToGroup(CommonUtils.RoomId.ToString(), "0", CommonUtils.UserDetails.UserName + AppResource.HasJoinedText, "", DateTime.UtcNow, true);
                             }
+                            // Runs only once the room exists and the connection is up, so the next
+                            // tap goes to the chat page without a new request.
+                            ChatButtonImage = AppResource.GoLiveChatButtonText;
+                            // Marks every prompt of this episode as swiped and gives each the room id, so
+                            // swiping to any of them shows the go-live button.
+                            Prompts.ToList().Where((w) => w.Season == CommonUtils.SelectedPromptData.Season && w.Episode == CommonUtils.SelectedPromptData.Episode).ToList().ForEach((s) => s.IsSwipe = true);
+                            Prompts.ToList().Where((w) => w.Season == CommonUtils.SelectedPromptData.Season && w.Episode == CommonUtils.SelectedPromptData.Episode).ToList().ForEach((s) => s.RoomId = chatRoomResponse.RoomID);
                             // Stops this screen's services before entering the room, and asks the
                             // next screen to reload on return.
                             CommonUtils.StopService = true;
@@ -1552,13 +1563,6 @@ namespace Braveno.ViewModel
                             await Application.Current.MainPage.Navigation.PushAsync(new ChatRoomPage());
                         }
                     }
-                    // Runs even if room creation or the connection failed, so the next tap goes to
-                    // the chat page without a new request.
-                    ChatButtonImage = AppResource.GoLiveChatButtonText;
-                    // Marks every prompt of this episode as swiped and gives each the room id, so
-                    // swiping to any of them shows the go-live button.
-                    Prompts.ToList().Where((w) => w.Season == CommonUtils.SelectedPromptData.Season && w.Episode == CommonUtils.SelectedPromptData.Episode).ToList().ForEach((s) => s.IsSwipe = true);
-                    Prompts.ToList().Where((w) => w.Season == CommonUtils.SelectedPromptData.Season && w.Episode == CommonUtils.SelectedPromptData.Episode).ToList().ForEach((s) => s.RoomId = chatRoomResponse.RoomID);
                 }
                 else
                 {
