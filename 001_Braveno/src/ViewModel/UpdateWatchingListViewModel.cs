@@ -327,7 +327,7 @@ namespace Braveno.ViewModel
                         // paging or searches are not mixed with these.
                         SearchData = new ObservableCollection<SearchData>();
                         // The current PageNumber is passed with the search text.
-                        var response = await ServiceUtil.GetAllWatchingShows(PageNumber, SearchEntryText).ConfigureAwait(false);
+                        var response = await ServiceUtil.GetAllWatchingShows(PageNumber, SearchEntryText).ConfigureAwait(true);
                         if (response.ShowDataList != null)
                         {
                             foreach (var item in response.ShowDataList)
@@ -474,9 +474,9 @@ namespace Braveno.ViewModel
                 // commands stay dead.
                 if (isCommandWork == true)
                 {
+                    isCommandWork = false;
                     IsBusy = true;
                     await Task.Delay(500).ConfigureAwait(false);
-                    isCommandWork = false;
                     // SignalR is initialised on the main thread, and Connect is called only when
                     // the state's text matches the resource's disconnected text.
                     await MainThread.InvokeOnMainThreadAsync(async () =>
@@ -740,7 +740,7 @@ namespace Braveno.ViewModel
             try
             {
                 // The value "0" is passed in place of search text for plain catalogue paging.
-                var response = await ServiceUtil.GetAllWatchingShows(page1, "0").ConfigureAwait(false);
+                var response = await ServiceUtil.GetAllWatchingShows(page1, "0").ConfigureAwait(true);
                 // Only a 200 response appends rows. Any other status leaves SearchData unchanged.
                 if (response.StatusCode == 200)
                 {
