@@ -222,42 +222,7 @@ namespace Braveno.ViewModel
                 GetYourWatchlist();
 
 
-                // GetYourWatchlist is not awaited, so these counts are whatever the shared lists
-                // hold when its first await yields; later additions land in the same collection
-                // objects.
-                YourWatchlistData = CommonUtils.UserWatchingListData.Count > 9 ? YourWatchlistTempData : CommonUtils.UserWatchingListData;
-                // The toggle appears only when there are more than nine shows to hide.
-                IsShowLessMoreVisible = CommonUtils.UserWatchingListData.Count > 9 ? true : false;
-
-                OtherShowWatchlist = CommonUtils.UserWatchingListOtherData.Count > 9 ? OtherShowWatchlistTemp : CommonUtils.UserWatchingListOtherData;
-                // The toggle appears only when there are more than nine other shows.
-                IsOtherShowLessMoreVisible = CommonUtils.UserWatchingListOtherData.Count > 9 ? true : false;
-
-                if (YourWatchlistData.Count > 0)
-                {
-                    // Three tiles per row, each 160 high: 10 items give ceil(10/3) = 4 rows, so
-                    // 640; nine give 480. At zero the height stays at its default.
-                    CollectionViewHeight = Convert.ToDouble(Math.Ceiling(Convert.ToDecimal(YourWatchlistData.Count) / 3) * 160);
-                }
-                // With no other shows, the list is hidden and the add-show prompt is shown in its
-                // place.
-                if (OtherShowWatchlist.Count > 0)
-                {
-                    IsAddOtherShowVisible = false;
-                    IsOtherShowListVisible = true;
-                    OtherShowCollectionViewHeight = Convert.ToDouble(Math.Ceiling(Convert.ToDecimal(OtherShowWatchlist.Count) / 3) * 160);
-                }
-                else
-                {
-                    IsAddOtherShowVisible = true;
-                    IsOtherShowListVisible = false;
-                }
-
-
-                // Both groups start collapsed, and the toggle methods read this text to know the
-                // current state.
-                ShowHideText = AppResource.ShowMoreText;
-                OtherShowHideText = AppResource.ShowMoreText;
+                RefreshWatchlistView();
 
                 BackCommand = new Command(async () => await BackButtonClick().ConfigureAwait(true));
                 ShowMoreLessCommand = new Command(() => ShowLessMoreClick());
@@ -492,11 +457,53 @@ namespace Braveno.ViewModel
                     }
                 }
 
+                RefreshWatchlistView();
+
             }
             catch (Exception ex)
             {
                 LogManager.Savelog(nameof(GetYourWatchlist), ex);
             }
+        }
+
+        /// <summary>
+        /// Runs at construction, with the shared lists still empty, and again once
+        /// GetYourWatchlist has filled them.
+        /// </summary>
+        private void RefreshWatchlistView()
+        {
+            YourWatchlistData = CommonUtils.UserWatchingListData.Count > 9 ? YourWatchlistTempData : CommonUtils.UserWatchingListData;
+            // The toggle appears only when there are more than nine shows to hide.
+            IsShowLessMoreVisible = CommonUtils.UserWatchingListData.Count > 9 ? true : false;
+
+            OtherShowWatchlist = CommonUtils.UserWatchingListOtherData.Count > 9 ? OtherShowWatchlistTemp : CommonUtils.UserWatchingListOtherData;
+            // The toggle appears only when there are more than nine other shows.
+            IsOtherShowLessMoreVisible = CommonUtils.UserWatchingListOtherData.Count > 9 ? true : false;
+
+            if (YourWatchlistData.Count > 0)
+            {
+                // Three tiles per row, each 160 high: 10 items give ceil(10/3) = 4 rows, so
+                // 640; nine give 480. At zero the height stays at its default.
+                CollectionViewHeight = Convert.ToDouble(Math.Ceiling(Convert.ToDecimal(YourWatchlistData.Count) / 3) * 160);
+            }
+            // With no other shows, the list is hidden and the add-show prompt is shown in its
+            // place.
+            if (OtherShowWatchlist.Count > 0)
+            {
+                IsAddOtherShowVisible = false;
+                IsOtherShowListVisible = true;
+                OtherShowCollectionViewHeight = Convert.ToDouble(Math.Ceiling(Convert.ToDecimal(OtherShowWatchlist.Count) / 3) * 160);
+            }
+            else
+            {
+                IsAddOtherShowVisible = true;
+                IsOtherShowListVisible = false;
+            }
+
+            // Both groups start collapsed, and the toggle methods read this text to know the
+            // current state.
+            ShowHideText = AppResource.ShowMoreText;
+            OtherShowHideText = AppResource.ShowMoreText;
         }
     }
 }
