@@ -219,10 +219,9 @@ namespace Braveno.ViewModel
                         // The list is replaced before the await, so the old results disappear
                         // straight away while the request is in flight.
                         SearchData = new ObservableCollection<SearchData>();
-                        // ConfigureAwait(false) means the rest of this method may run off the UI
-                        // thread, while it still sets bound properties and adds to the bound
-                        // collection.
-                        var data = await ServiceUtil.GetAllBantrableShows(0, SearchEntryText).ConfigureAwait(false);
+                        // ConfigureAwait(true) keeps the rest of this method on the UI thread,
+                        // since it sets bound properties and adds to the bound collection.
+                        var data = await ServiceUtil.GetAllBantrableShows(0, SearchEntryText).ConfigureAwait(true);
                         // Any status other than 200 is shown as "no results" and the list is
                         // hidden. A 200 response with an empty list leaves the list visible and
                         // empty.
@@ -333,12 +332,11 @@ namespace Braveno.ViewModel
                 SendDataToAmplitude(3, null);
                 if (isCommandWork)
                 {
-                    IsBusy = true;
-                    // Short pause with the busy indicator showing before the flag is cleared. The
-                    // guard is only cleared after this delay, so taps during the pause also see
-                    // isCommandWork as true.
-                    await Task.Delay(500).ConfigureAwait(false);
                     isCommandWork = false;
+                    IsBusy = true;
+                    // Short pause with the busy indicator showing. The guard is taken before
+                    // this delay, so taps during the pause are ignored.
+                    await Task.Delay(500).ConfigureAwait(false);
                     // Chat is started on the main thread, and Connect is only called when the hub
                     // reports the Disconnected state text.
                     await MainThread.InvokeOnMainThreadAsync(async () =>
@@ -785,7 +783,7 @@ namespace Braveno.ViewModel
         {
             try
             {
-                var response = await ServiceUtil.GetAllBantrableShows(page1, "0").ConfigureAwait(false);
+                var response = await ServiceUtil.GetAllBantrableShows(page1, "0").ConfigureAwait(true);
                 if (response.StatusCode == 200)
                 {
                     foreach (var item in response.ShowDataList)
