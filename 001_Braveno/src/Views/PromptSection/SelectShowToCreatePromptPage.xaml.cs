@@ -22,10 +22,10 @@ namespace Braveno.Views.PromptSection
         {
             InitializeComponent();
             vm.SearchData = new ObservableCollection<SearchData>();
-            CommonUtils.LocalShowDetail = new System.Collections.Generic.List<SearchData>();
+            CommonUtils.LocalShowDetail = CommonUtils.LocalShowDetail ?? new System.Collections.Generic.List<SearchData>();
             try
             {
-                CommonUtils.LocalShowDetail = new System.Collections.Generic.List<SearchData>();
+                CommonUtils.LocalShowDetail = CommonUtils.LocalShowDetail ?? new System.Collections.Generic.List<SearchData>();
                 if (CommonUtils.LocalShowDetail != null)
                 {
                     vm.IsSearchLabelVisible = false;
@@ -42,7 +42,7 @@ namespace Braveno.Views.PromptSection
                         {
                             data.ShowName = item.ShowName;
                             data.ShowId = item.ShowId;
-                            data.PosterURL = item.Platform;
+                            data.PosterURL = item.PosterURL;
                             data.Platform = item.Platform;
                         }
                         else
