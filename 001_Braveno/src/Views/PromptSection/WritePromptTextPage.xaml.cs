@@ -25,7 +25,7 @@ namespace Braveno.Views.PromptSection
             try
             {
                 var customEditorText = vm.PromptText;
-                var isNightFallEnabled = await MessageAndProfileServiceUtil.CheckToxicityThroughNightFall(customEditorText).ConfigureAwait(false);
+                var isNightFallEnabled = await MessageAndProfileServiceUtil.CheckToxicityThroughNightFall(customEditorText);
                 if (isNightFallEnabled)
                 {
 
@@ -71,7 +71,7 @@ namespace Braveno.Views.PromptSection
       
 
         /// <summary>
-        /// starts the checking of appropriateness of username when space is entered.
+        /// starts the checking of appropriateness of the prompt text when space is entered.
         /// </summary>
         private async void CustomEditor_TextChanged(object sender, TextChangedEventArgs e)
         {
@@ -81,7 +81,7 @@ namespace Braveno.Views.PromptSection
                 // keystroke; this handler never changes the button.
                 if (e.NewTextValue.EndsWith(" "))
                 {
-                    var isToxicity = await MessageAndProfileServiceUtil.CheckToxicityThroughNightFall(vm.UserName).ConfigureAwait(false);
+                    var isToxicity = await MessageAndProfileServiceUtil.CheckToxicityThroughNightFall(vm.PromptText);
                     if (isToxicity)
                     {
                         var isNightFallStatusPrevent = await MessageAndProfileServiceUtil.GetNightfallStatusPrevent();
