@@ -109,10 +109,8 @@ namespace Braveno.Views
                 {
                     if (Device.RuntimePlatform == "iOS")
                     {
-                        // FirstOrDefault followed by .PromptTempId throws if the notified prompt
-                        // is not in the deck. The catch block then drops the jump and also skips
-                        // the NevigatePromptDeck check below.
-                        var positionTemp = this.seriesPromptVM.Prompts.Where(x => x.Id == CommonUtils.SwipedPromptDeatils.Id).FirstOrDefault().PromptTempId;
+                        // If the notified prompt is not in the deck, no jump is made.
+                        var positionTemp = this.seriesPromptVM.Prompts.Where(x => x.Id == CommonUtils.SwipedPromptDeatils.Id).FirstOrDefault()?.PromptTempId;
                         // The 500 ms wait gives the carousel time to lay out its items before a
                         // position is set. Setting it earlier can be ignored.
                         Task.Delay(500).ContinueWith((_) =>
@@ -121,7 +119,10 @@ namespace Braveno.Views
                             {
                                 // PromptTempId counts from 1 while Position counts from 0, so an
                                 // item with PromptTempId 4 is shown at position 3.
-                                this.SwipeView1.Position = positionTemp - 1;
+                                if (positionTemp != null)
+                                {
+                                    this.SwipeView1.Position = positionTemp.Value - 1;
+                                }
                             });
                         }, TaskScheduler.FromCurrentSynchronizationContext()).ConfigureAwait(false);
                     }
@@ -146,12 +147,15 @@ namespace Braveno.Views
                 {
                     if (Xamarin.Forms.Device.RuntimePlatform == "iOS")
                     {
-                        var positionTemp = this.seriesPromptVM.Prompts.Where(x => x.Id == CommonUtils.CreatedPromptId).FirstOrDefault().PromptTempId;
+                        var positionTemp = this.seriesPromptVM.Prompts.Where(x => x.Id == CommonUtils.CreatedPromptId).FirstOrDefault()?.PromptTempId;
                         Task.Delay(500).ContinueWith((_) =>
                         {
                             MainThread.BeginInvokeOnMainThread(() =>
                             {
-                                this.SwipeView1.Position = positionTemp - 1;
+                                if (positionTemp != null)
+                                {
+                                    this.SwipeView1.Position = positionTemp.Value - 1;
+                                }
                             });
                         }, TaskScheduler.FromCurrentSynchronizationContext()).ConfigureAwait(false);
                     }
@@ -210,14 +214,14 @@ namespace Braveno.Views
             try
             {
                 // When the deck was reached through a create-prompt or deep-link flow (1 or 2),
-                // Back rebuilds the root at ShowsPage instead of popping. Returning false lets the
-                // platform handle the key as well.
+                // Back rebuilds the root at ShowsPage instead of popping. Returning true marks the
+                // key as handled.
                 if (CommonUtils.NevigatePromptDeck == 2 || CommonUtils.NevigatePromptDeck == 1)
                 {
                     CommonUtils.NevigatePromptDeck = 0;
                     CommonUtils.HitAPI = true;
                     Application.Current.MainPage = new NavigationPage(new ShowsPage());
-                    return false;
+                    return true;
                 }
 
                 // This resets the wrap-around drag flags so the next visit does not start in a
@@ -257,7 +261,7 @@ namespace Braveno.Views
                 var dataPrevious = e.PreviousItem;
                 // The view model handles the swipe first. It may set isScrollWork to ask for a
                 // jump to the last card, which is the wrap backward past the first item.
-                await this.seriesPromptVM.SwipePromptCommandFunc(data).ConfigureAwait(false);
+                await this.seriesPromptVM.SwipePromptCommandFunc(data);
 
                 // The flag is cleared before the jump so the CurrentItemChanged event that the
                 // jump itself raises does not trigger another jump.
