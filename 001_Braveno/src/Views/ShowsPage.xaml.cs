@@ -37,7 +37,7 @@ namespace Braveno.Views
                     // reload does not start a second one.
                     CommonUtils.HitAPI = false;
                     vm.IsBusy = true;
-                    await Task.Delay(500).ConfigureAwait(false);
+                    await Task.Delay(500).ConfigureAwait(true);
                     vm.TrendingData = new ObservableCollection<SearchData>();
                     vm.KeepBantringData = new ObservableCollection<SearchData>();
                     vm.BravenoStuffShowList = new ObservableCollection<SearchData>();
