@@ -94,8 +94,8 @@ namespace Braveno.Views
 
                 //Invalid entered otp 
                 if (!vm.VerificatioCode.Equals(otpDigit1.Text + otpDigit2.Text + otpDigit3.Text+ otpDigit4.Text)
-                        && !string.IsNullOrEmpty(otpDigit4.Text) && !string.IsNullOrEmpty(otpDigit3.Text)
-                        && !string.IsNullOrEmpty(otpDigit2.Text) && !string.IsNullOrEmpty(otpDigit1.Text))
+                        || string.IsNullOrEmpty(otpDigit4.Text) || string.IsNullOrEmpty(otpDigit3.Text)
+                        || string.IsNullOrEmpty(otpDigit2.Text) || string.IsNullOrEmpty(otpDigit1.Text))
                 {
                    
                     vm.IsInvalidCodeError = true;
@@ -204,18 +204,30 @@ namespace Braveno.Views
                         vm.GradientSecondColor = Color.FromHex("#e4fcdc");
                         vm.EmailBorderColor = Color.FromHex("#FF4242");
                     }
-                    else if(entryPhone.Text.Length > 10)
+                    else
                     {
-                        vm.ChekPhoneNumber();
+                        errorText.IsVisible = false;
+                        vm.EmailBorderColor = Color.FromHex("#C3CAD2");
+                        if (entryPhone.Text.Length > 10)
+                        {
+                            vm.ChekPhoneNumber();
+                        }
                     }
                 }
-                else
+                else if (entryPhone.Text != null && entryPhone.Text.Length > 10)
                 {
                     vm.GradientFirstColor = Color.FromHex("#00E4F5");
                     vm.GradientSecondColor = Color.FromHex("#D1F505");
                     errorText.IsVisible = false;
                     vm.IsNextButtonEnabled = true;
 
+                }
+                else
+                {
+                    errorText.IsVisible = false;
+                    vm.IsNextButtonEnabled = false;
+                    vm.GradientFirstColor = Color.FromHex("#d4fcf4");
+                    vm.GradientSecondColor = Color.FromHex("#e4fcdc");
                 }
             }
             catch (Exception ex)
