@@ -125,7 +125,7 @@ namespace Braveno.Views
                                             LogManager.Savelog("GetInviteFriendData", ex);
                                         }
                                         // The room page opens only with a live hub connection.
-                                        // Otherwise nothing navigates and the splash page remains.
+                                        // Otherwise the shows page is shown.
                                         if (ServiceChat.Instance.hubConnection.State.ToString() == AppResource.ConnectedText)
                                         {
                                             CommonUtils.IsTimerStarted = true;
@@ -152,6 +152,20 @@ namespace Braveno.Views
                                                 Application.Current.MainPage =new NavigationPage(new ChatRoomPage());
                                             });
                                         }
+                                        else
+                                        {
+                                            await MainThread.InvokeOnMainThreadAsync(() =>
+                                            {
+                                                Application.Current.MainPage = new NavigationPage(new ShowsPage());
+                                            }).ConfigureAwait(false);
+                                        }
+                                    }
+                                    else
+                                    {
+                                        await MainThread.InvokeOnMainThreadAsync(() =>
+                                        {
+                                            Application.Current.MainPage = new NavigationPage(new ShowsPage());
+                                        }).ConfigureAwait(false);
                                     }
                                 }
                                 catch (Exception ex)
@@ -351,7 +365,10 @@ namespace Braveno.Views
                     }
                     else
                     {
-                        Application.Current.MainPage = new NavigationPage (new WelcomePage());
+                        await MainThread.InvokeOnMainThreadAsync(() =>
+                        {
+                            Application.Current.MainPage = new NavigationPage (new WelcomePage());
+                        }).ConfigureAwait(false);
                     }
                 }
             }
