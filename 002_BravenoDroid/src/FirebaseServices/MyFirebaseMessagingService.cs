@@ -18,7 +18,7 @@ using System.Collections;
 
 namespace Braveno.Droid.FirebaseServices
 {
-    [Service(DirectBootAware = true,Exported = true,Enabled = true), IntentFilter(new[] { "com.google.firebase.MESSAGING_EVENT" })]
+    [Service(DirectBootAware = true,Exported = false,Enabled = true), IntentFilter(new[] { "com.google.firebase.MESSAGING_EVENT" })]
     [IntentFilter(new[] { "com.google.firebase.INSTANCE_ID_EVENT" })]
     public class MyFirebaseMessagingService : FirebaseMessagingService
     {
@@ -201,11 +201,11 @@ namespace Braveno.Droid.FirebaseServices
                 PendingIntent pendingIntent = null;
                 if ((int)Build.VERSION.SdkInt >= 31)
                 {
-                    pendingIntent = PendingIntent.GetActivity(this, 101, intent, PendingIntentFlags.UpdateCurrent | PendingIntentFlags.Immutable);
+                    pendingIntent = PendingIntent.GetActivity(this, rnd, intent, PendingIntentFlags.UpdateCurrent | PendingIntentFlags.Immutable);
                 }
                 else
                 {
-                    pendingIntent = PendingIntent.GetActivity(this, 101, intent, PendingIntentFlags.OneShot | PendingIntentFlags.UpdateCurrent);
+                    pendingIntent = PendingIntent.GetActivity(this, rnd, intent, PendingIntentFlags.OneShot | PendingIntentFlags.UpdateCurrent);
 
                 }
                 NotificationCompat.Builder Builder;
