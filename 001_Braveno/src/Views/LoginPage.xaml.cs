@@ -90,7 +90,7 @@ namespace Braveno.Views
                 otpDigitFrame4.BorderColor = Color.FromHex("#00E4F5");
                 otpDigit4.Unfocus();
 
-                if (!vm.VerificationCode.Equals(otpDigit1.Text + otpDigit2.Text + otpDigit3.Text + otpDigit4.Text) && !string.IsNullOrEmpty(otpDigit4.Text) && !string.IsNullOrEmpty(otpDigit3.Text) && !string.IsNullOrEmpty(otpDigit2.Text) && !string.IsNullOrEmpty(otpDigit1.Text))
+                if (!vm.VerificationCode.Equals(otpDigit1.Text + otpDigit2.Text + otpDigit3.Text + otpDigit4.Text) || string.IsNullOrEmpty(otpDigit4.Text) || string.IsNullOrEmpty(otpDigit3.Text) || string.IsNullOrEmpty(otpDigit2.Text) || string.IsNullOrEmpty(otpDigit1.Text))
                 {
                     vm.IsInvalidCodeError = true;
                     otpDigitFrame4.BorderColor = Color.FromHex("#FF4242");
