@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
+using System.Linq;
 using Braveno.APIServices.APIModel;
 using Braveno.APIServices.APIModel.RequestModel;
 using Braveno.APIServices.APIServiceGenric;
@@ -576,6 +577,15 @@ namespace Braveno.Utility
             age >= 80 && age <= 89 ? AppResource.Text80s :
             age >= 90 && age <= 99 ? AppResource.Text90s :
             AppResource.Text100s;
+        }
+
+        /// <summary>
+        /// Whether a user id is one of the ids in a string of ids, matched whole rather than
+        /// as part of a longer id.
+        /// </summary>
+        public static bool IsUserInIds(string userIds, string userId)
+        {
+            return userIds.Split(userIds.Where((c) => !char.IsDigit(c)).Distinct().ToArray(), StringSplitOptions.RemoveEmptyEntries).Contains(userId);
         }
 
         /// <summary>

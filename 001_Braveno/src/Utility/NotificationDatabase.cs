@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Text.RegularExpressions;
 using System.Threading.Tasks;
 using Braveno.AppLog;
 using Braveno.Models;
@@ -146,7 +145,7 @@ namespace Braveno.Utility
                 string userId = CommonUtils.UserDetails.UserId.ToString();
                 // Rows are deleted one at a time. A failure part-way leaves the earlier deletions
                 // in place and returns 0.
-                var notifications = notification.Where(m => Regex.IsMatch(m.UserIDs, "(?<![0-9A-Za-z])" + Regex.Escape(userId) + "(?![0-9A-Za-z])")).ToList();
+                var notifications = notification.Where(m => CommonUtils.IsUserInIds(m.UserIDs, userId)).ToList();
                 if (notifications != null)
                 {
                     foreach (var item in notifications)

@@ -183,9 +183,9 @@ namespace Braveno.ViewModel
                         var commentModel = PromptCommentList.Where(x => x.CommentId == commentId).FirstOrDefault();
                         if (commentModel != null)
                         {
-                            // userIds is one string; it is split on its non-digit characters so the
-                            // user's id is matched exactly against each id.
-                            commentModel.LikeCommentImage = userIds.Split(userIds.Where(c => !char.IsDigit(c)).ToArray()).Contains(CommonUtils.UserDetails.UserId.ToString()) ? AppResource.LikeHeartText : AppResource.DislikeHeartText;
+                            // userIds is one string; the user's id is matched against each whole id
+                            // in it.
+                            commentModel.LikeCommentImage = CommonUtils.IsUserInIds(userIds, CommonUtils.UserDetails.UserId.ToString()) ? AppResource.LikeHeartText : AppResource.DislikeHeartText;
                             commentModel.CommentLikeCount = usercount;
                             commentModel.IsCommentLikeCountVisible = true;
                             // A count of zero hides the like label instead of showing "0".

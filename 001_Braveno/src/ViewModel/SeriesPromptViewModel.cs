@@ -205,7 +205,7 @@ namespace Braveno.ViewModel
                         {
                             PromptLikeCount = usercount;
                             // Membership is tested against the whole ids in the id string.
-                            PromptLikeImage = IsUserInIds(userIds, CommonUtils.UserDetails.UserId.ToString()) ? AppResource.LikeHeartText : AppResource.DislikeHeartText;
+                            PromptLikeImage = CommonUtils.IsUserInIds(userIds, CommonUtils.UserDetails.UserId.ToString()) ? AppResource.LikeHeartText : AppResource.DislikeHeartText;
                             // Label rules: 0 gives the bare like text, 1 the singular form, 1000
                             // and up a one-decimal "K" form. For example, 1500 becomes
                             // "1.5"+K+Likes, while 1000 and 1049 both become "1"+K+Likes, because
@@ -226,7 +226,7 @@ namespace Braveno.ViewModel
                         // Keeps the carousel item in step with the header, so swiping back to it
                         // shows the live values.
                         var promptToBeUpdated = Prompts.Where((x) => x.Id == promptId).FirstOrDefault();
-                        promptToBeUpdated.PromptLike = IsUserInIds(userIds, CommonUtils.UserDetails.UserId.ToString()) ? 1 : 0;
+                        promptToBeUpdated.PromptLike = CommonUtils.IsUserInIds(userIds, CommonUtils.UserDetails.UserId.ToString()) ? 1 : 0;
                         promptToBeUpdated.PromptLikeCount = usercount;
                     }
                     catch (Exception exception)
@@ -603,10 +603,6 @@ namespace Braveno.ViewModel
         #endregion
 
         #region Commands Defination
-        private static bool IsUserInIds(string userIds, string userId)
-        {
-            return userIds.Split(userIds.Where((c) => !char.IsDigit(c)).Distinct().ToArray(), StringSplitOptions.RemoveEmptyEntries).Contains(userId);
-        }
         /// <summary>
         /// Handles click event for a prompt's hyperlink
         /// </summary>

@@ -30,7 +30,7 @@ namespace Braveno.Views
             {
                 string userId = CommonUtils.UserDetails.UserId.ToString();
                 var notifications = await App.Database.GetNotificationAsync().ConfigureAwait(true);
-                notificationList.ItemsSource = notifications.Where(x => x.UserIDs != null && x.UserIDs.Contains(userId)).OrderByDescending(x => x.TimeOfNotification).ToList();
+                notificationList.ItemsSource = notifications.Where(x => x.UserIDs != null && CommonUtils.IsUserInIds(x.UserIDs, userId)).OrderByDescending(x => x.TimeOfNotification).ToList();
             }
             catch (Exception ex)
             {
