@@ -424,8 +424,9 @@ namespace Braveno.Helper
 									// else resets it.
 									CommonUtils.IsSendJoinedMessage = !CommonUtils.IsSendJoinedMessage;
 									var responseCreateRoom = await ServiceUtil.RightSwipeCreateChattingRoom(reqestRightSwipe).ConfigureAwait(false);
-									// Any status other than 200 ends the invite silently. The room
-									// id and prompt globals set above are left as they are.
+									// Any status other than 200 ends the invite. The room id and
+									// prompt globals set above are left as they are, and a start
+									// from the notification opens the shows page.
 									if (responseCreateRoom.StatusCode == 200)
 									{
 										CommonUtils.RoomId = responseCreateRoom.RoomID;
@@ -447,8 +448,9 @@ namespace Braveno.Helper
 											LogManager.Savelog("ProcessNotification", ex);
 										}
 										// The room page opens only on a live hub. If connecting
-										// fails or is still pending, the room id is stored but the
-										// user stays on the current page.
+										// fails or is still pending, the room id is stored and the
+										// user stays on the current page, or on a start from the
+										// notification gets the shows page.
 										if (ServiceChat.Instance.hubConnection.State.ToString() == AppResource.ConnectedText)
 										{
 
@@ -488,6 +490,20 @@ namespace Braveno.Helper
 												Application.Current.MainPage = new NavigationPage(new ChatRoomPage());
 											});
 										}
+										else
+										{
+											await Xamarin.Essentials.MainThread.InvokeOnMainThreadAsync(new Action(() =>
+											{
+												Application.Current.MainPage = Application.Current.MainPage ?? new NavigationPage(new Views.ShowsPage());
+											})).ConfigureAwait(false);
+										}
+									}
+									else
+									{
+										await Xamarin.Essentials.MainThread.InvokeOnMainThreadAsync(new Action(() =>
+										{
+											Application.Current.MainPage = Application.Current.MainPage ?? new NavigationPage(new Views.ShowsPage());
+										})).ConfigureAwait(false);
 									}
 								}
 								catch (Exception ex)
