@@ -184,7 +184,11 @@ namespace Braveno.Tests
             Phone.Do("tap MenuIcon");
             string screen = Wait(s => s.Contains(friend.User.UserName), "tap Invite friends");
             Assert.Contains("Search friends", screen, StringComparison.OrdinalIgnoreCase);
+            // Ticked in the list, found by a search and unticked there: nobody is left to invite.
+            Phone.Do("tap " + friend.User.UserName);
             Assert.Contains(friend.User.UserName, Phone.Do("type \"Search\" " + friend.User.UserName.Substring(0, 3)));
+            Phone.Do("tap " + friend.User.UserName);
+            Assert.False(Room.IsFriendButttonEnable);
             Phone.Do("tap " + friend.User.UserName);
             // The friend may get into the room on their own while the list is open.
             if (room == "in the room")

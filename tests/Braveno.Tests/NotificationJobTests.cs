@@ -78,9 +78,12 @@ namespace Braveno.Tests
         {
             var me = Phone.SignedIn("oli");
             var (bob, _) = await Phone.NewUser("bob");
+            var (cal, _) = await Phone.NewUser("cal");
             Push(4, bob.UserId, me);
+            Push(4, cal.UserId, me);
 
-            Assert.Contains("== OtherUserProfilePage ==", OpenLatest());
+            // The older of two notifications opens with its own data.
+            Assert.Contains("== OtherUserProfilePage ==", Phone.Do("open " + (PhoneShell.Posted.Count - 1)));
             var activity = Assert.IsType<MainActivity>(PhoneShell.CurrentActivity);
             Assert.Equal("4", activity.Intent.GetStringExtra("NotificationType"));
             Assert.Equal(bob.UserId, CommonUtils.OtherUserId);
@@ -92,6 +95,8 @@ namespace Braveno.Tests
             var me = Phone.SignedIn("pia");
             var (bob, _) = await Phone.NewUser("bob");
             int room = RoomOf(bob, FreshPrompt());
+            // Kept for another user of this phone, whose id holds this user's id.
+            Push(4, bob.UserId, new UserData { UserId = me.UserId * 10 + 1 }, "Theirs");
             Push(4, bob.UserId, me, "Older");
             Push(5, room, me, "Newer");
             Assert.Contains("== ChatWarningPage ==", OpenLatest());
@@ -99,6 +104,7 @@ namespace Braveno.Tests
             var list = Phone.Do("tap CrossButton");
             Assert.Contains("== NotificationPage ==", list);
             Assert.True(list.IndexOf("Newer |", StringComparison.Ordinal) < list.IndexOf("Older |", StringComparison.Ordinal));
+            Assert.DoesNotContain("Theirs |", list);
             var older = list.Split('\n').First(l => l.Contains("[item] Older |")).Trim().Split('.')[0];
 
             Assert.Contains("== OtherUserProfilePage ==", Phone.Do("tap " + older));

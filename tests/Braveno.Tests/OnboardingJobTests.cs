@@ -26,13 +26,14 @@ namespace Braveno.Tests
         static int Line(string screen, string text) =>
             screen.Split('\n').Select(l => l.Trim().Split(". ", 2)).Where(p => p.Length == 2 && p[1] == text).Select(p => int.Parse(p[0])).First();
 
-        /// <summary>Types a code into the four digits of the verification step.</summary>
-        static string TypeCode(string code)
+        /// <summary>Types a code into the four digits of the verification step, leaving out the digit at skip.</summary>
+        static string TypeCode(string code, int skip = -1)
         {
             var screen = ConsoleScreen.Render();
             var digits = screen.Split('\n').Select(l => l.Trim().Split(". ", 2)).Where(p => p.Length == 2 && p[1].StartsWith("[entry] : ")).Select(p => p[0]).ToList();
             for (int i = 0; i < 4; i++)
-                screen = Phone.Do($"type {digits[i]} {code[i]}");
+                if (i != skip)
+                    screen = Phone.Do($"type {digits[i]} {code[i]}");
             return screen;
         }
 
@@ -160,9 +161,11 @@ namespace Braveno.Tests
         }
 
         [Theory]
-        [InlineData(true, "[button, disabled] Next")]
-        [InlineData(false, "[button, disabled] Submit")]
-        public void AWrongCodeShowsTheInvalidCodeStateAndDoesNotGoOn(bool signUp, string button)
+        [InlineData(true, "[button, disabled] Next", false)]
+        [InlineData(false, "[button, disabled] Submit", false)]
+        [InlineData(true, "[button, disabled] Next", true)]
+        [InlineData(false, "[button, disabled] Submit", true)]
+        public void AWrongCodeShowsTheInvalidCodeStateAndDoesNotGoOn(bool signUp, string button, bool oneBoxEmpty)
         {
             string phone;
             if (signUp)
@@ -181,7 +184,7 @@ namespace Braveno.Tests
                 SignInScreen(Typed(phone));
                 Phone.Do("tap \"Sign in\"");
             }
-            var screen = TypeCode(Wrong(Phone.Sms(phone)));
+            var screen = oneBoxEmpty ? TypeCode(Phone.Sms(phone), skip: 2) : TypeCode(Wrong(Phone.Sms(phone)));
             Assert.Contains("Invalid code", screen);
             Assert.Contains(button, screen);
             Assert.Contains(signUp ? "== SignUpPage ==" : "== LoginPage ==", Phone.Do("tap " + button.Split("] ")[1]));

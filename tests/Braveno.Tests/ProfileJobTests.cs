@@ -225,6 +225,9 @@ namespace Braveno.Tests
             Assert.Equal(new[] { ShowId("Harbor Lights"), ShowId("Quiet Orbit") }.OrderBy(x => x), ServerFixture.Store.WatchList.Where(x => x.UserId == me.UserId).Select(x => x.ShowId).OrderBy(x => x));
 
             Tap("[tap] Edit", last: true);
+            // The loaded shows get room on the page.
+            var watchList = (UserProfileWatchListViewModel)Phone.Page.BindingContext;
+            Assert.True(watchList.CollectionViewHeight + watchList.OtherShowCollectionViewHeight > 0);
             Tap("Edit shows");
             Tap("[tap] Harbor Lights");
             Do("type \"Search TV shows\" Zebra Kingdom");

@@ -173,7 +173,8 @@ namespace Braveno.Tests
                 {
                     var screen = Wait(s => s.Contains("That prompt is no longer available"), "tap ChatButton.png");
                     Assert.Contains("That prompt is no longer available", screen);
-                    Phone.Do("ok");
+                    // No room was made, so the button still asks for one.
+                    Assert.DoesNotContain("GoLiveChatButton.png", Phone.Do("ok"));
                     Assert.Equal("SeriesPromptPage", Phone.Page.GetType().Name);
                 }
                 finally
@@ -222,6 +223,7 @@ namespace Braveno.Tests
             var screen = Wait(s => ServerFixture.Store.Comments.Any(c => c.PromptId == prompt.Id && c.UserId == me.UserId), "tap MessageSendEnable.png");
             Assert.Contains(me.UserName + " | • | now | the keeper knows more than he says", screen);
             var mine = ServerFixture.Store.Comments.Single(c => c.PromptId == prompt.Id && c.UserId == me.UserId && c.Text == "the keeper knows more than he says");
+            Assert.Contains("== SeriesPromptCommentPage ==", Phone.Do("tap \"" + me.UserName + "\""));
 
             await hub.InvokeAsync(AppResource.SendCommentText, prompt.Id.ToString(), "the lighthouse is haunted", "rex" + otherId, 1);
             Wait(s => s.Contains("the lighthouse is haunted"));
@@ -230,7 +232,12 @@ namespace Braveno.Tests
 
             var liked = Wait(s => s.Contains(" | 2 | the keeper"), "tap DislikeHeart.png");
             Assert.Contains(" | 2 | the keeper", liked);
+            // A live comment names no author id, so tapping it opens nothing; loaded again, it opens its author's profile.
+            Assert.Contains("== SeriesPromptCommentPage ==", Phone.Do("tap \"rex" + otherId + "\""));
+            Phone.Do("back");
+            Wait(s => s.Contains("the lighthouse is haunted"), "tap \"View 2 comments\"");
             Assert.Contains("== OtherUserProfilePage ==", Wait(s => s.Contains("== OtherUserProfilePage =="), "tap \"rex" + otherId + "\""));
+            Assert.Equal(otherId, CommonUtils.OtherUserId);
         }
 
         /// <summary>Flagged text is refused with the code's message and sent nowhere: a comment, and a prompt being written.</summary>
