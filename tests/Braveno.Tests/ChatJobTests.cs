@@ -21,7 +21,7 @@ using Xunit;
 namespace Braveno.Tests
 {
     /// <summary>
-    /// Issue 8: live chat rooms, reactions, invites, reports, leaving, the summaries and the Messages tab.
+    /// Live chat rooms, reactions, invites, reports, leaving, the summaries and the Messages tab.
     /// The app's user goes through the screen; the other user in the room is a second phone's part, played through the server's REST and hub.
     /// </summary>
     public class ChatJobTests

@@ -12,7 +12,7 @@ using Xunit.Abstractions;
 
 namespace Braveno.Tests
 {
-    /// <summary>Friends, other users' profiles, the user's own profile and settings (issue 9).</summary>
+    /// <summary>Friends, other users' profiles, the user's own profile and settings.</summary>
     public class ProfileJobTests
     {
         readonly ITestOutputHelper output;
@@ -46,7 +46,7 @@ namespace Braveno.Tests
                 ServerFixture.Store.WatchList.Add((userId, ShowId(show)));
         }
 
-        // Job 1 and 2: AddFriendPage finds a user, their profile adds them, back returns, FriendPage lists them.
+        // AddFriendPage finds a user, their profile adds them, back returns, FriendPage lists them.
         [Fact]
         public void AddFriendPageFindsAUserWhoseProfileAddsThemAsAFriend()
         {
@@ -66,7 +66,7 @@ namespace Braveno.Tests
             Assert.Equal("FriendPage", Phone.Page.GetType().Name);
         }
 
-        // Job 1: a nickname set on FriendPage is saved on the server and shows in the list.
+        // A nickname set on FriendPage is saved on the server and shows in the list.
         [Fact]
         public void ANicknameSetOnFriendPageShowsInTheList()
         {
@@ -97,7 +97,7 @@ namespace Braveno.Tests
             Assert.Null(ServerFixture.Store.NicknameOf(me.UserId, bob.UserId));
         }
 
-        // Job 1: the friend list and the search page by twenty, as FriendPage asks for the next page.
+        // The friend list and the search page by twenty, as FriendPage asks for the next page.
         [Fact]
         public void FriendListAndSearchComeTwentyToAPage()
         {
@@ -126,7 +126,7 @@ namespace Braveno.Tests
             Assert.Equal(21, vm.SearchedFriendLists.Count);
         }
 
-        // Job 1: "Shows you Share" groups friends under each show both watch, with how far the friend is.
+        // "Shows you Share" groups friends under each show both watch, with how far the friend is.
         [Fact]
         public void ShowsYouShareGroupsFriendsByTheShowTheyShare()
         {
@@ -145,7 +145,7 @@ namespace Braveno.Tests
             Assert.Equal(bob.UserId, Assert.Single(group).UserId);
         }
 
-        // Job 2: another user's profile shows their details, graph and watch list; a friend can be removed, a user reported.
+        // Another user's profile shows their details, graph and watch list; a friend can be removed, a user reported.
         [Fact]
         public void OtherUserProfileShowsTheUserAndRemovesAndReports()
         {
@@ -176,7 +176,7 @@ namespace Braveno.Tests
             Assert.Contains("== FriendPage ==", Tap("BackButton"));
         }
 
-        // Job 3: after a saved-login start UserPersonalInfoPage shows the server's birth date, gender and state,
+        // After a saved-login start UserPersonalInfoPage shows the server's birth date, gender and state,
         // saves the changed ones and keeps the rest; ProfilePage shows them again.
         [Fact]
         public void PersonalInfoIsSavedAndShownAgainOnTheProfile()
@@ -199,7 +199,7 @@ namespace Braveno.Tests
             Assert.Equal((new DateTime(1975, 11, 2), "Female", "Oregon", "United States (US)"), (DateTime.Parse(server.BirthDate, System.Globalization.CultureInfo.InvariantCulture), server.Gender, server.Location, server.Country));
         }
 
-        // Job 3: the date picker changes the birth date only once the birth date row was tapped (isPickerUsed).
+        // The date picker changes the birth date only once the birth date row was tapped (isPickerUsed).
         [Fact]
         public void TheBirthDateChangesOnlyAfterItsRowIsTapped()
         {
@@ -209,7 +209,7 @@ namespace Braveno.Tests
             Assert.Contains("[tap] 05/21/1990", Do("pick date 1975-11-02"));
         }
 
-        // Job 3: the watch list is edited through UserProfileWatchListPage → UpdateWatchingListPage; a missing show can be requested.
+        // The watch list is edited through UserProfileWatchListPage → UpdateWatchingListPage; a missing show can be requested.
         [Fact]
         public void TheWatchListAddsAndRemovesShowsAndAMissingShowIsRequested()
         {
@@ -238,7 +238,7 @@ namespace Braveno.Tests
             Assert.Equal(new[] { ShowId("Quiet Orbit") }, ServerFixture.Store.WatchList.Where(x => x.UserId == me.UserId).Select(x => x.ShowId));
         }
 
-        // Job 4: settings open notifications (device settings through IAppSettings), the terms and the privacy policy.
+        // Settings open notifications (device settings through IAppSettings), the terms and the privacy policy.
         [Fact]
         public void SettingsOpenNotificationsDeviceSettingsTermsAndPrivacy()
         {
@@ -258,7 +258,7 @@ namespace Braveno.Tests
             Assert.Contains("== PDFPrivacy ==", Tap("Privacy policy"));
         }
 
-        // Job 4: delete the account (confirmed) and log out both clear the saved login and return to WelcomePage.
+        // Delete the account (confirmed) and log out both clear the saved login and return to WelcomePage.
         [Theory]
         [InlineData(true)]
         [InlineData(false)]
