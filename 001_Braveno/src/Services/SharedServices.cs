@@ -153,7 +153,6 @@ namespace Braveno.Services
                             if (!string.IsNullOrEmpty(responseData))
                             {
                                 var responseModel = JsonConvert.DeserializeObject<SignupResponse>(responseData);
-                                var endtime = DateTime.Now;
                                 if (responseModel != null && responseModel.CommonResponseModel.StatusCode == 200)
                                 {
                                     signupResponse = responseModel;
@@ -211,7 +210,6 @@ namespace Braveno.Services
                             if (!string.IsNullOrEmpty(responseData))
                             {
                                 var responseModel = JsonConvert.DeserializeObject<LoginResponse>(responseData);
-                                var endtime = DateTime.Now;
                                 if (responseModel != null && responseModel.StatusCode == 200)
                                 {
                                     loginResponse = responseModel;
@@ -312,7 +310,6 @@ namespace Braveno.Services
                             if (!string.IsNullOrEmpty(responseData))
                             {
                                 var responseModel = JsonConvert.DeserializeObject<CommonResponseModel>(responseData);
-                                var endtime = DateTime.Now;
                                 // Any parsed body is returned whatever its StatusCode, so the
                                 // caller must inspect the status itself.
                                 if (responseModel != null)
@@ -357,7 +354,6 @@ namespace Braveno.Services
                             if (!string.IsNullOrEmpty(responseData))
                             {
                                 var responseModel = JsonConvert.DeserializeObject<AddUserWatchingResponse>(responseData);
-                                var endtime = DateTime.Now;
                                 if (responseModel != null && responseModel.StatusCode == 200)
                                 {
                                     addUserWatchingResponse = responseModel;
@@ -1040,7 +1036,6 @@ namespace Braveno.Services
                             if (!string.IsNullOrEmpty(responseData))
                             {
                                 var responseModel = JsonConvert.DeserializeObject<AddUserWatchingResponse>(responseData);
-                                var endtime = DateTime.Now;
                                 // The model is accepted on any parsed body, with no status check.
                                 if (responseModel != null)
                                 {

@@ -622,7 +622,7 @@ namespace Braveno.ViewModel
                         {
                             // Drops the last two characters, the trailing ", ", and ends the text
                             // with "!". For example, "Leeds, York, " becomes "Leeds, York!".
-                            var removeLastComma = LocationOfUsers.Remove(LocationOfUsers.Length - 2) + "!"; LocationOfUsers = removeLastComma;
+                            LocationOfUsers = LocationOfUsers.Remove(LocationOfUsers.Length - 2) + "!";
                         }
                         // These texts switch between singular and plural based on how many other
                         // participants are shown.

@@ -1073,8 +1073,6 @@ namespace Braveno.ViewModel
         {
             try
             {
-                // Assigned but never read.
-                bool flag = true;
                 GetPromptDetailResponse promptObj = await ServiceUtil.GetPromptDetails(ShowName, CommonUtils.SeasonNumber, CommonUtils.EpisodeNumber);
                 // Any status other than 200 leaves all visibility flags unchanged.
                 if (promptObj.StatusCode == 200)

@@ -32,7 +32,6 @@ namespace Braveno.Views
                     // exceptions raised before the task is queued.
                     Task.Run(() =>
                     {
-                        var currentPage = Application.Current.MainPage;
                         IStatusBarStyleManager statusBarStyleManager = DependencyService.Get<IStatusBarStyleManager>();
                         DependencyService.Get<IStatusBarStyleManager>().ShowStatusBar();
                         statusBarStyleManager.SetLightTheme();

@@ -191,10 +191,8 @@ namespace Braveno.Views
                 {
                     MainThread.BeginInvokeOnMainThread(() =>
                     {
-                        var test = Application.Current.MainPage;
                         var statusBarStyleManager = DependencyService.Get<IStatusBarStyleManager>();
-                        var settings = DependencyService.Get<IStatusBarStyleManager>();
-                        settings.ShowStatusBar();
+                        statusBarStyleManager.ShowStatusBar();
                         statusBarStyleManager.SetLightTheme();
                     });
                 }

@@ -63,7 +63,6 @@ namespace Braveno.Views
                 if (Device.RuntimePlatform == "iOS")
                 {
                     await Task.Run(() => {
-                        var app = Xamarin.Forms.Application.Current.MainPage;
                         DependencyService.Get<IStatusBarStyleManager>().SetDarkTheme();
                     }).ConfigureAwait(false);
                 }

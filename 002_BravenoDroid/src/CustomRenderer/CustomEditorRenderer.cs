@@ -32,10 +32,6 @@ namespace Braveno.Droid.CustomRenderer
                 }
 
                 base.OnElementChanged(e);
-
-                var element = (CustomEditor)Element;
-                var control = Control;
-                var nev = e.NewElement;
             }
             catch
             {
@@ -63,7 +59,6 @@ namespace Braveno.Droid.CustomRenderer
         {
             try
             {
-                var element = (CustomEditor)Element;
                 var shape = new GradientDrawable();
                 shape.SetCornerRadius(0);
                 shape.SetStroke(1, Color.Gray.ToAndroid());
