@@ -143,25 +143,25 @@ namespace Braveno.Helper
 								}
 								switch (CommonUtils.NotificationTypeId)
 								{
-									case 1:
+									case (int)AppConstant.NotificationType.NewMessageLiveChatRoom:
 										await Xamarin.Essentials.MainThread.InvokeOnMainThreadAsync(new Action(() =>
 										{
 											Application.Current.MainPage = new NavigationPage(new ChatRoomPage());
 										})).ConfigureAwait(false);
 										break;
-									case 2:
+									case (int)AppConstant.NotificationType.NewMessageInLiveChatRoom:
 										await Xamarin.Essentials.MainThread.InvokeOnMainThreadAsync(new Action(() =>
 										{
 											Application.Current.MainPage = new NavigationPage(new ChatRoomPage());
 										})).ConfigureAwait(false);
 										break;
-									case 3:
+									case (int)AppConstant.NotificationType.NewCommentOnPersonResponse:
 										await Xamarin.Essentials.MainThread.InvokeOnMainThreadAsync(new Action(() =>
 										{
 											Application.Current.MainPage = new NavigationPage(new Views.SeriesPromptCommentPage());
 										})).ConfigureAwait(false);
 										break;
-									case 4:
+									case (int)AppConstant.NotificationType.FollowedYou:
 										// For type 4, PromptAndRoomId holds the other user's id. A
 										// non-numeric value throws and is logged, and the page
 										// stays unchanged.
@@ -171,19 +171,19 @@ namespace Braveno.Helper
 											Application.Current.MainPage = new NavigationPage(new Views.OtherUserProfilePage());
 										})).ConfigureAwait(false);
 										break;
-									case 5:
+									case (int)AppConstant.NotificationType.YouHaveBeenInivited:
 										// Type 5 is a room invitation. GetInviteFriendData chooses
 										// the page itself, or leaves it unchanged on failure.
 										await GetInviteFriendData();
 
 										break;
-									case 6:
+									case (int)AppConstant.NotificationType.NewCommentOnOwnPersonResponse:
 										await Xamarin.Essentials.MainThread.InvokeOnMainThreadAsync(new Action(() =>
 										{
 											Application.Current.MainPage = new NavigationPage(new Views.SeriesPromptCommentPage());
 										})).ConfigureAwait(false);
 										break;
-									case 7:
+									case (int)AppConstant.NotificationType.ChangedTheResponseAndHitNewCommentToOtherUsers:
 										// For type 7, PromptAndRoomId is read as a prompt id. The
 										// prompt page opens only if details come back; otherwise
 										// the current page remains.
@@ -210,7 +210,7 @@ namespace Braveno.Helper
 											})).ConfigureAwait(false);
 										}
 										break;
-									case 8:
+									case (int)AppConstant.NotificationType.JoinUserJoinedMessage:
 										await Xamarin.Essentials.MainThread.InvokeOnMainThreadAsync(new Action(() =>
 										{
 											Application.Current.MainPage = new NavigationPage(new ChatRoomPage());
@@ -258,42 +258,42 @@ namespace Braveno.Helper
 							}
 							switch (CommonUtils.NotificationTypeId)
 							{
-								case 1:
+								case (int)AppConstant.NotificationType.NewMessageLiveChatRoom:
 									await Xamarin.Essentials.MainThread.InvokeOnMainThreadAsync(new Action(() =>
 									{
 										Application.Current.MainPage = new NavigationPage(new ChatRoomPage());
 									})).ConfigureAwait(false);
 									break;
-								case 2:
+								case (int)AppConstant.NotificationType.NewMessageInLiveChatRoom:
 									await Xamarin.Essentials.MainThread.InvokeOnMainThreadAsync(new Action(() =>
 									{
 										Application.Current.MainPage = new NavigationPage(new ChatRoomPage());
 									})).ConfigureAwait(false);
 									break;
-								case 3:
+								case (int)AppConstant.NotificationType.NewCommentOnPersonResponse:
 									await Xamarin.Essentials.MainThread.InvokeOnMainThreadAsync(new Action(() =>
 									{
 										Application.Current.MainPage = new NavigationPage(new Views.SeriesPromptCommentPage());
 									})).ConfigureAwait(false);
 									break;
-								case 4:
+								case (int)AppConstant.NotificationType.FollowedYou:
 									CommonUtils.OtherUserId = Convert.ToInt32(CommonUtils.PromptAndRoomId);
 									await Xamarin.Essentials.MainThread.InvokeOnMainThreadAsync(new Action(() =>
 									{
 										Application.Current.MainPage = new NavigationPage(new Views.OtherUserProfilePage());
 									})).ConfigureAwait(false);
 									break;
-								case 5:
+								case (int)AppConstant.NotificationType.YouHaveBeenInivited:
 									await GetInviteFriendData();
 
 									break;
-								case 6:
+								case (int)AppConstant.NotificationType.NewCommentOnOwnPersonResponse:
 									await Xamarin.Essentials.MainThread.InvokeOnMainThreadAsync(new Action(() =>
 									{
 										Application.Current.MainPage = new NavigationPage(new Views.SeriesPromptCommentPage());
 									})).ConfigureAwait(false);
 									break;
-								case 7:
+								case (int)AppConstant.NotificationType.ChangedTheResponseAndHitNewCommentToOtherUsers:
 									var promptDetails = await MessageAndProfileServiceUtil.GetCommentPageDetails(Convert.ToInt32(CommonUtils.PromptAndRoomId)).ConfigureAwait(false);
 									if (promptDetails != null && promptDetails.Data != null)
 									{
@@ -317,7 +317,7 @@ namespace Braveno.Helper
 										})).ConfigureAwait(false);
 									}
 									break;
-								case 8:
+								case (int)AppConstant.NotificationType.JoinUserJoinedMessage:
 									await Xamarin.Essentials.MainThread.InvokeOnMainThreadAsync(new Action(() =>
 									{
 										Application.Current.MainPage = new NavigationPage(new ChatRoomPage());
@@ -388,26 +388,26 @@ namespace Braveno.Helper
 						// value falls back to the shows page.
 						switch (response.FriendStatus)
 						{
-							case 103:
+							case (int)AppConstant.FriendStatus.LimitExceeded:
 								await Xamarin.Essentials.MainThread.InvokeOnMainThreadAsync(async () =>
 								{
 									Application.Current.MainPage = new NavigationPage(new ChatWarningPage(3));
 								}).ConfigureAwait(false);
 								break;
-							case 102:
+							case (int)AppConstant.FriendStatus.ConnectionBlocked:
 								await Xamarin.Essentials.MainThread.InvokeOnMainThreadAsync(async () =>
 								{
 									Application.Current.MainPage = new NavigationPage(new ChatWarningPage(4));
 								}).ConfigureAwait(false);
 
 								break;
-							case 101:
+							case (int)AppConstant.FriendStatus.InvitationSend:
 								await Xamarin.Essentials.MainThread.InvokeOnMainThreadAsync(async () =>
 								{
 									Application.Current.MainPage = new NavigationPage(new ChatWarningPage(5));
 								}).ConfigureAwait(false);
 								break;
-							case 200:
+							case (int)AppConstant.FriendStatus.AlreadyFriend:
 								try
 								{
 									RightSwipeCreateChattingRoomRequest reqestRightSwipe = new RightSwipeCreateChattingRoomRequest();

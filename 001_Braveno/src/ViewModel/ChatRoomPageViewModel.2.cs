@@ -134,7 +134,7 @@ namespace Braveno.ViewModel
                     switch (lastReaction)
                     {
                         // Remove Reaction
-                        case 0:
+                        case (int)LastMessageReactionsByUser.None:
 
                             model.IsOtherUserMessageOldNewReaction = false;
                             model.IsOtherUserMessageOldReaction = false;
@@ -148,7 +148,7 @@ namespace Braveno.ViewModel
                             break;
 
                         // Like Reaction
-                        case 1:
+                        case (int)LastMessageReactionsByUser.Like:
 
                             // Only a reaction by the current user sets IsLikerByUser and UserLike.
                             // A reaction from someone else updates the badge but keeps the current
@@ -271,7 +271,7 @@ namespace Braveno.ViewModel
                             break;
 
                         // Dislike Reaction
-                        case 2:
+                        case (int)LastMessageReactionsByUser.ThumbDown:
 
                             if (lastUserId == CommonUtils.UserDetails.UserId)
                             {
@@ -382,7 +382,7 @@ namespace Braveno.ViewModel
                             break;
 
                         // Love Reaction
-                        case 3:
+                        case (int)LastMessageReactionsByUser.Heart:
 
                             if (lastUserId == CommonUtils.UserDetails.UserId)
                             {
@@ -498,7 +498,7 @@ namespace Braveno.ViewModel
                             break;
 
                         // Questionmark Reaction
-                        case 4:
+                        case (int)LastMessageReactionsByUser.QuestionMark:
 
                             if (lastUserId == CommonUtils.UserDetails.UserId)
                             {
@@ -613,7 +613,7 @@ namespace Braveno.ViewModel
                             break;
 
                         // Crying Reaction
-                        case 5:
+                        case (int)LastMessageReactionsByUser.CryingFace:
                             if (lastUserId == CommonUtils.UserDetails.UserId)
                             {
                                 model.IsOtherUserMessageOldNewReaction = model.IsOtherUserMessageOldNew;

@@ -453,7 +453,7 @@ namespace Braveno.ViewModel
                     // Status 101 means the invitation was sent, 105 means the friend is already in
                     // the group, and 104 means the room is full. Other status codes, or a non-200
                     // response, leave the panels as they are.
-                    if (inviteFriendList.StatusCode == 200 && inviteFriendList.FriendStatus == 101)
+                    if (inviteFriendList.StatusCode == 200 && inviteFriendList.FriendStatus == (int)AppConstant.FriendStatus.InvitationSend)
                     {
                         IsInvitationSentVisible = true;
                         IsInviteFriendListVisible = false;

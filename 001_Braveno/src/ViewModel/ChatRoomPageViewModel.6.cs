@@ -34,7 +34,7 @@ namespace Braveno.ViewModel
                 // Code 0 hides the reaction on every bubble layout by clearing all eight
                 // visibility flags. The image properties are not touched here. A later reaction
                 // with a totalCounter of 0 would show whatever images were set before.
-                case 0:
+                case (int)LastMessageReactionsByUser.None:
                     selectedMessage.IsOtherUserMessageOldNewReaction = false;
                     selectedMessage.IsOtherUserMessageOldReaction = false;
                     selectedMessage.IsOtherUserMessageSecondOldNewReaction = false;
@@ -47,7 +47,7 @@ namespace Braveno.ViewModel
                     // whoever sent the event.
                     selectedMessage.UserLike = lastReaction;
                     break;
-                case 1:
+                case (int)LastMessageReactionsByUser.Like:
                     // When the reacting user is the signed-in user, the message is also marked as
                     // liked by them and UserLike records which reaction they chose. For other
                     // users those two properties keep their previous values, so the current user's
@@ -164,7 +164,7 @@ namespace Braveno.ViewModel
                     break;
                 // Thumbs down. The structure matches the like case: the own/other split decides
                 // IsLikerByUser and UserLike, and totalCounter chooses the image variant.
-                case 2:
+                case (int)LastMessageReactionsByUser.ThumbDown:
                     if (lastUserId == CommonUtils.UserDetails.UserId)
                     {
                         // The layout flags are copied so the thumbs-down shows only on the visible
@@ -263,7 +263,7 @@ namespace Braveno.ViewModel
 
                     break;
                 // Heart. The pattern is the same as for like and thumbs down.
-                case 3:
+                case (int)LastMessageReactionsByUser.Heart:
                     if (lastUserId == CommonUtils.UserDetails.UserId)
                     {
                         selectedMessage.IsOtherUserMessageOldNewReaction = selectedMessage.IsOtherUserMessageOldNew;
@@ -359,7 +359,7 @@ namespace Braveno.ViewModel
                     }
                     break;
                 // Question mark. The pattern is the same as in the other reaction cases.
-                case 4:
+                case (int)LastMessageReactionsByUser.QuestionMark:
                     if (lastUserId == CommonUtils.UserDetails.UserId)
                     {
                         selectedMessage.IsOtherUserMessageOldNewReaction = selectedMessage.IsOtherUserMessageOldNew;
@@ -456,7 +456,7 @@ namespace Braveno.ViewModel
 
                     break;
                 // Crying face. The pattern is the same as in the other reaction cases.
-                case 5:
+                case (int)LastMessageReactionsByUser.CryingFace:
                     if (lastUserId == CommonUtils.UserDetails.UserId)
                     {
                         selectedMessage.IsOtherUserMessageOldNewReaction = selectedMessage.IsOtherUserMessageOldNew;
