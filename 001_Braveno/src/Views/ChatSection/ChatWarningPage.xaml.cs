@@ -12,13 +12,13 @@ namespace Braveno.Views.ChatSection
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class ChatWarningPage : ContentPage
     {
-        public ChatWarningPage(int a)
+        public ChatWarningPage(int status)
         {
             InitializeComponent();
             // vm is the binding context built by the XAML, so it exists only after
             // InitializeComponent. The status is stored here and turned into card visibility each
             // time the page appears.
-            vm.StatusValue = a;
+            vm.StatusValue = status;
         }
 
         protected override void OnAppearing()
