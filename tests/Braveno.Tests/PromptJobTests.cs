@@ -69,12 +69,14 @@ namespace Braveno.Tests
             var me = Phone.SignedIn("hana");
             ServerFixture.Store.WatchList.Add((me.UserId, 2));
             Phone.Restart();
-            var home = Wait(s => s.Contains("[item] Desert Law") && s.IndexOf("posters/quiet-orbit.jpg") < s.IndexOf(AppResource.BravenoStaffPicksText));
+            // The Keep bantering row, between its title and the staff picks' title.
+            static string Keep(string s) => s.IndexOf(AppResource.KeepBanteringText) < 0 || s.IndexOf(AppResource.BravenoStaffPicksText) < s.IndexOf(AppResource.KeepBanteringText) ? "" :
+                s.Substring(s.IndexOf(AppResource.KeepBanteringText), s.IndexOf(AppResource.BravenoStaffPicksText) - s.IndexOf(AppResource.KeepBanteringText));
+            var home = Wait(s => s.Contains("[item] Desert Law") && Keep(s).Contains("posters/quiet-orbit.jpg"));
             Assert.Contains("[item *] Harbor Lights | Netflix", home);
             Assert.Contains("posters/night-shift-vet.jpg", home);
             Assert.Contains("[item] Desert Law | Prime Video", home);
-            var keep = home.Substring(home.IndexOf(AppResource.KeepBanteringText), home.IndexOf(AppResource.BravenoStaffPicksText) - home.IndexOf(AppResource.KeepBanteringText));
-            Assert.Contains(ServerFixture.Store.FindShow(2).PosterPath, keep);
+            Assert.Contains(ServerFixture.Store.FindShow(2).PosterPath, Keep(home));
             Assert.Contains("== ChatSummeryPage ==", Phone.Do("tap MESSAGE"));
             Assert.Contains("== FriendPage ==", Phone.Do("tap FRIEND"));
             Assert.Contains("== ProfilePage ==", Phone.Do("tap PROFILE"));
