@@ -489,22 +489,14 @@ namespace Braveno.Helper
 											{
 												Application.Current.MainPage = new NavigationPage(new ChatRoomPage());
 											});
-										}
-										else
-										{
-											await Xamarin.Essentials.MainThread.InvokeOnMainThreadAsync(new Action(() =>
-											{
-												Application.Current.MainPage = Application.Current.MainPage ?? new NavigationPage(new Views.ShowsPage());
-											})).ConfigureAwait(false);
+											break;
 										}
 									}
-									else
+									// Room creation failed or the hub is not connected.
+									await Xamarin.Essentials.MainThread.InvokeOnMainThreadAsync(new Action(() =>
 									{
-										await Xamarin.Essentials.MainThread.InvokeOnMainThreadAsync(new Action(() =>
-										{
-											Application.Current.MainPage = Application.Current.MainPage ?? new NavigationPage(new Views.ShowsPage());
-										})).ConfigureAwait(false);
-									}
+										Application.Current.MainPage = Application.Current.MainPage ?? new NavigationPage(new Views.ShowsPage());
+									})).ConfigureAwait(false);
 								}
 								catch (Exception ex)
 								{

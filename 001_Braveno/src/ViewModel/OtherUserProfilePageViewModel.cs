@@ -896,7 +896,6 @@ namespace Braveno.ViewModel
                     IsReportMenuVisible = false;
                     IsRemoveFriendMenuVisible = false;
                     IsReportUserFrameVisible = false;
-                    IsBusy = false;
                 }
                 IsBusy = false;
             }

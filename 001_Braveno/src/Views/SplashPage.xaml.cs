@@ -151,22 +151,14 @@ namespace Braveno.Views
                                             {
                                                 Application.Current.MainPage =new NavigationPage(new ChatRoomPage());
                                             });
-                                        }
-                                        else
-                                        {
-                                            await MainThread.InvokeOnMainThreadAsync(() =>
-                                            {
-                                                Application.Current.MainPage = new NavigationPage(new ShowsPage());
-                                            }).ConfigureAwait(false);
+                                            break;
                                         }
                                     }
-                                    else
+                                    // Room creation failed or the hub is not connected.
+                                    await MainThread.InvokeOnMainThreadAsync(() =>
                                     {
-                                        await MainThread.InvokeOnMainThreadAsync(() =>
-                                        {
-                                            Application.Current.MainPage = new NavigationPage(new ShowsPage());
-                                        }).ConfigureAwait(false);
-                                    }
+                                        Application.Current.MainPage = new NavigationPage(new ShowsPage());
+                                    }).ConfigureAwait(false);
                                 }
                                 catch (Exception ex)
                                 {

@@ -25,7 +25,6 @@ namespace Braveno.Views.PromptSection
             CommonUtils.LocalShowDetail = CommonUtils.LocalShowDetail ?? new System.Collections.Generic.List<SearchData>();
             try
             {
-                CommonUtils.LocalShowDetail = CommonUtils.LocalShowDetail ?? new System.Collections.Generic.List<SearchData>();
                 if (CommonUtils.LocalShowDetail != null)
                 {
                     vm.IsSearchLabelVisible = false;
