@@ -194,8 +194,13 @@ namespace Braveno.Tests
                 Phone.Do($"push NotificationType={type} UserId={me.UserId} title=Hello body=Body");
             else
                 Push(type, id, me);
+            // A start from the notification is a new process: it knows no prompt yet.
+            (CommonUtils.SelectedPromptData, CommonUtils.SwipedPromptDeatils, CommonUtils.SelectedShowData) = (null, null, null);
 
-            Assert.Contains($"== {page} ==", OpenLatest());
+            var screen = OpenLatest();
+            Assert.Contains($"== {page} ==", screen);
+            if (about != "nothing")
+                Assert.Contains(ServerFixture.Store.FindPrompt(prompt).Text, screen);
             Assert.Equal(type.ToString(), PhoneShell.CurrentActivity.Intent.GetStringExtra("NotificationType"));
             if (type == 7)
                 Assert.Equal(prompt, CommonUtils.SwipedPromptDeatils.Id);

@@ -199,14 +199,22 @@ namespace Braveno.Tests
             Assert.Equal((new DateTime(1975, 11, 2), "Female", "Oregon", "United States (US)"), (DateTime.Parse(server.BirthDate, System.Globalization.CultureInfo.InvariantCulture), server.Gender, server.Location, server.Country));
         }
 
-        // The date picker changes the birth date only once the birth date row was tapped (isPickerUsed).
+        // The date picker changes the birth date only once the birth date row was tapped (isPickerUsed);
+        // with no birth date stored, the tap opens the picker on its own date.
         [Fact]
         public void TheBirthDateChangesOnlyAfterItsRowIsTapped()
         {
-            SignedIn();
+            var me = SignedIn();
             Tap("PROFILE");
             Tap("[tap] Edit");
             Assert.Contains("[tap] 05/21/1990", Do("pick date 1975-11-02"));
+
+            ServerFixture.Store.Users.First(x => x.Id == me.UserId).BirthDate = null;
+            Do("back");
+            Tap("[tap] Edit");
+            Assert.Contains("4. [tap] \n", Forms.RunOnMainThread(ConsoleScreen.Render).Replace("\r", ""));
+            Assert.DoesNotContain("The app threw", Do("tap 4"));
+            Assert.Contains("[tap] 11/02/1975", Do("pick date 1975-11-02"));
         }
 
         // The watch list is edited through UserProfileWatchListPage → UpdateWatchingListPage; a missing show can be requested.

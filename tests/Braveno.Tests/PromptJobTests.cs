@@ -85,6 +85,11 @@ namespace Braveno.Tests
             Wait(s => s.Contains("[item] Desert Law"));
             Assert.Contains("== ProfilePage ==", Phone.Do("tap PROFILE"));
             Assert.Contains("== ShowsPage ==", Phone.Do("tap HOME"));
+            // With no user name saved, the tab bar still switches pages.
+            CommonUtils.SavePrefrences(AppResource.UserNameText, "");
+            Phone.Restart();
+            Wait(s => s.Contains("[item] Desert Law"));
+            Assert.Contains("== FriendPage ==", Phone.Do("tap FRIEND"));
         }
 
         [Fact]
@@ -288,6 +293,9 @@ namespace Braveno.Tests
             TapButton("Prediction.png");
             Assert.DoesNotContain("CreatePromptEnableButton", Phone.Do("type \"Write your prompt here\" too short"));
             const string text = "Will the keeper finally tell the truth when season two returns?";
+            Assert.Contains("CreatePromptEnableButton", Phone.Do("type \"Write your prompt here\" " + text));
+            // Shortened again, the prompt can't be created.
+            Assert.DoesNotContain("CreatePromptEnableButton", Phone.Do("type \"Write your prompt here\" too short"));
             Phone.Do("type \"Write your prompt here\" " + text);
             Assert.Contains("== PromptAddedSuccessPage ==", Phone.Do("tap CreatePromptEnableButton"));
             Assert.Contains(ServerFixture.Store.Prompts, p => p.Text == text && p.UserName == me.UserName && p.Season == 2 && p.Episode == 1 && p.PromptType == "Prediction");

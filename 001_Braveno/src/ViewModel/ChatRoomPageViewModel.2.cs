@@ -34,7 +34,7 @@ namespace Braveno.ViewModel
                 if (CommonUtils.IsNotificationClick)
                 {
                     IsBusy = true;
-                    GetAllPromptDetails();
+                    Task.Run(GetAllPromptDetails).Wait();
                     IsBusy = false;
                 }
                 InitailNameFame = AppResource.ProfileEllipseText;

@@ -513,7 +513,7 @@ namespace Braveno.ViewModel
             }
         }
 
-        public async void GetAllPromptDetails()
+        public async Task GetAllPromptDetails()
         {
             try
             {

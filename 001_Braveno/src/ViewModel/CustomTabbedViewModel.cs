@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Windows.Input;
 using Xamarin.Essentials;
 using Xamarin.Forms;
@@ -36,9 +37,9 @@ namespace Braveno.ViewModel
             try
             {
                 Amplitude.Initialize("YOUR_AMPLITUDE_API_KEY");
-                // An empty UserName throws here. The catch below then logs it, but the four tap
-                // commands further down are never assigned, so the tabs do nothing.
-                InitialLetter = CommonUtils.UserDetails.UserName[0];
+                // An empty UserName gives no letter; the four tap commands further down are still
+                // assigned.
+                InitialLetter = CommonUtils.UserDetails.UserName.FirstOrDefault();
                 // The highlight is rebuilt from the stored preference each time the view model is
                 // created. A tab switch builds a new page, so this is how the new bar shows the
                 // tab that was just chosen.

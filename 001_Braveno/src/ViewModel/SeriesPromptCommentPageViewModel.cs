@@ -44,10 +44,10 @@ namespace Braveno.ViewModel
                 Braveno.Services.AmplitudeServices.Amplitude.Initialize("YOUR_AMPLITUDE_API_KEY");
                 CommonUtils.IsUserOnCommentScreen = true;
                 // Opened from a notification, so the selected prompt and show are reloaded from
-                // the server using CommonUtils.PromptAndRoomId.
+                // the server using CommonUtils.PromptAndRoomId, before the list and header read them.
                 if (CommonUtils.IsNotificationClick)
                 {
-                    GetAllPromptDetails();
+                    Task.Run(GetAllPromptDetails).Wait();
                 }
                 MessagingCenter.Send(this, AppResource.ScrollToMessageText);
                 PromptCommentList = new ObservableCollection<PromptCommentModel>();
@@ -213,7 +213,7 @@ namespace Braveno.ViewModel
         /// <summary>
         /// To get all prompt details.
         /// </summary>
-        public async void GetAllPromptDetails()
+        public async Task GetAllPromptDetails()
         {
             try
             {

@@ -4,7 +4,6 @@ using Xamarin.Forms.Xaml;
 
 namespace Braveno.Views.ProfileSection
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class ProfilePage : ContentPage
     {
     }

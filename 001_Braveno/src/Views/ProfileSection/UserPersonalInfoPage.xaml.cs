@@ -36,9 +36,10 @@ namespace Braveno.Views.ProfileSection
         private void TapGestureRecognizer_Tapped(object sender, EventArgs e)
         {
             vm.isPickerUsed = true;
-            // BirthDate must be exactly MM/dd/yyyy, e.g. "07/04/1990"; null or any other form
-            // throws here, uncaught.
-            datePicker.Date = Convert.ToDateTime(DateTime.ParseExact(vm.BirthDate, "MM/dd/yyyy", CultureInfo.InvariantCulture));
+            // A BirthDate in MM/dd/yyyy, e.g. "07/04/1990", opens the picker on it; with none
+            // stored yet, or in another form, the picker keeps its own date.
+            if (DateTime.TryParseExact(vm.BirthDate, "MM/dd/yyyy", CultureInfo.InvariantCulture, DateTimeStyles.None, out var birthDate))
+                datePicker.Date = birthDate;
             datePicker.Focus();
         }
     }

@@ -50,14 +50,18 @@ namespace Braveno.Views.PromptSection
                 else
                 {
                     // Both bounds are exclusive, so only 21 to 279 characters enable the button;
-                    // 20 or 280 characters leave the error text and button images exactly as they
-                    // were.
+                    // text shortened or lengthened out of that range disables it again.
                     if (vm.PromptText.Length > 20 && vm.PromptText.Length < 280)
                     {
                         vm.IsPromptErrorVisible = false;
                         vm.PromptErrorMessage = "";
                         vm.IsCreatePromtDisableVisible = false;
                         vm.IsCreatePromtEnableVisible = true;
+                    }
+                    else
+                    {
+                        vm.IsCreatePromtDisableVisible = true;
+                        vm.IsCreatePromtEnableVisible = false;
                     }
                 }
             }
